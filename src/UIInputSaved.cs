@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing yet, so it behaves exactly like UIInput.
+/// </summary>
+public class UIInputSaved : UIInput {
+}
