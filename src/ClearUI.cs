@@ -61,15 +61,13 @@ public class ClearUI : MonoBehaviour
         iTweenUtil.Begin(this)
             .ValueTo(m_BackgroundMask, 0f, 1f, animTime, value => m_BackgroundMask.alpha = value)
             .Wait(interval + animTime)
+            .Action(() => Singleton<SoundPlayer>.I.PlayClearSE())
             .ValueTo(m_ClearContainer, 0f, 1f, 0.3f, value => {
                 m_ClearContainer.alpha = value;
                 // Maps tween value 0..1 to scale 4..1, so the text shrinks into place as it fades
                 // in.
                 var t = 4f - 3f * value;
                 clearContainerTransform.localScale = new Vector3(t, t, t);
-                // This runs on every tween update, so the sound is requested each frame of the 0.3
-                // s tween, not once.
-                Singleton<SoundPlayer>.I.PlayClearSE();
             })
             .Wait(interval * 1.5f)
             .Action(() => m_ScoreContainer.alpha = 1)

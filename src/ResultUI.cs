@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class ResultUI : MonoBehaviour
 {
+    [SerializeField] private GameObject m_NewRecordSprite;
+
     /// <summary>
     /// Resets alpha to 0 first so each Show fades in from fully transparent.
     /// </summary>
@@ -23,9 +25,11 @@ public class ResultUI : MonoBehaviour
 
     public void ShowNewRecordSprite()
     {
+        m_NewRecordSprite.SetActive(true);
     }
 
     public void HideNewRecordSprite()
     {
+        m_NewRecordSprite.SetActive(false);
     }
 }

@@ -115,7 +115,7 @@ public class SoundManager : Singleton<SoundManager>
 		}
 
 		foreach( var element in m_SoundList.Param ) {
-			if (element.SoundType == SoundList.SoundType.BGM) {
+			if (element.SoundType == SoundList.SOUND_TYPE.BGM) {
 				LoadBGM (element.SoundKey, element.AssetPath, element.Volume);
 			} else {
 				LoadSE (element.SoundKey, element.AssetPath, element.Volume);

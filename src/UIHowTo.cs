@@ -19,6 +19,8 @@ public class UIHowTo : UIController {
 	[SerializeField] private UIGrid m_IndexGroup;
 	[SerializeField] private GameObject m_PanelGroup;
 	[SerializeField] private DraggablePanel m_DraggablePanel;
+	// A release that moved the page group further than this (local x) turns one page.
+	[SerializeField] private float m_SwipeThreshold = 50;
 
 	private int m_PanelIndex;
 	private PanelAndPageIconPair[] m_HowToPanels;
@@ -31,8 +33,6 @@ public class UIHowTo : UIController {
 		// ヘルプパネル生成
 		if (m_HowToPanels == null) {
 			// Panels are built only once; later entries reuse them and keep the current page.
-			// Panels are instantiated but never stored into this array, so its m_Panel entries
-			// stay null.
 			m_HowToPanels = new PanelAndPageIconPair[m_MaxPanelNum];
 
 			for (int i = 0; i < m_MaxPanelNum; ++i) {
@@ -63,6 +63,7 @@ public class UIHowTo : UIController {
 				m_PanelIndex = 0;
 				// Only the first page starts visible, matching the page index reset to zero.
 				NGUITools.SetActive(panel, (i == 0));
+				m_HowToPanels[i].m_Panel = panel.GetComponent<UIPanel>();
 			}
 		}
 
@@ -83,6 +84,15 @@ public class UIHowTo : UIController {
 
 			m_IndexGroup.Reposition();
 		}
+
+		// A swipe to the left shows the next page, to the right the previous one.
+		m_DraggablePanel.OnRelease = (moveDiff) => {
+			if (moveDiff < -m_SwipeThreshold) {
+				OnPushNextHowTo();
+			} else if (moveDiff > m_SwipeThreshold) {
+				OnPushPrevHowTo();
+			}
+		};
 	}
 
 	private void OnCompleteMoveHowTwo () {
@@ -146,13 +156,13 @@ public class UIHowTo : UIController {
 
 		OnButtonPush(()=>{
 		
-		// Unlike next, this index is not wrapped and page icons are not updated, so going before
-		// the first page leaves no panel active.
-		m_PanelIndex--;
+		// Wrapped into 0..m_MaxPanelNum-1, so going before the first page shows the last one.
+		m_PanelIndex = ((m_PanelIndex - 1) % m_MaxPanelNum + m_MaxPanelNum) % m_MaxPanelNum;
 
 		for (int i = 0; i < m_MaxPanelNum; ++i)
 		{
 			m_HowToPanels[i].m_Panel.gameObject.SetActive(i == m_PanelIndex);
+			m_PageIcons[i].SetNowPage(i == m_PanelIndex);
 		}});
 		ButtonLock = false;
 	}

@@ -128,6 +128,11 @@ public class UIManager : MonoBehaviour {
 			
 			m_BestScore	 = GetUIController<UIBestScore>("Anchor Center/Panel BestScore");
 			
+			m_Dialog	 = GetUIController<UIDialog>("Anchor Center/Panel Dialog");
+			m_HowToUI	 = GetUIController<UIHowTo>("Anchor Center/Panel HowTo");
+			m_GooglePlus	 = GetUIController<UIGooglePlus>("Anchor Center/Panel GooglePlus");
+			m_NameAlert	 = GetUIController<UIAlertName>("Anchor Center/Panel NameAlert");
+			
 			//インタースティシャルの取得完了するのまで待つ
 			while(!InterstitialStateComp){
 				yield return null;
@@ -289,9 +294,7 @@ public class UIManager : MonoBehaviour {
 		if (sprite == null) {
 			return (false);
 		}
-		// Full fade compares with 255, while DispFade's collider check treats alpha as a small
-		// float, so the two scales must agree with the fade sprite.
-		return (sprite.alpha == 255);
+		return (sprite.alpha == 1);
 	}
 	
 	public bool CheckFadeIn() {
@@ -439,7 +442,7 @@ public class UIManager : MonoBehaviour {
 		GameObject created;
 		if(App.GameControl.LandscapeMode)
 		{
-			created = NGUITools.AddChild(tf.gameObject, m_GameOverUI_Prefab_Portrait);
+			created = NGUITools.AddChild(tf.gameObject, m_GameOverUI_Prefab_Landscape);
 		}
 		else
 		{
@@ -471,7 +474,7 @@ public class UIManager : MonoBehaviour {
 		GameObject created;
 		if(App.GameControl.LandscapeMode)
 		{
-			created = NGUITools.AddChild(tf.gameObject, m_GameOverUI_Prefab_Portrait);
+			created = NGUITools.AddChild(tf.gameObject, m_GameOverUI_Prefab_Landscape);
 		}
 		else
 		{
