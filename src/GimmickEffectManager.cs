@@ -13,8 +13,9 @@ public class GimmickEffectManager : Singleton<GimmickEffectManager>
 
     public Transform CachedTransform { get { return m_CachedTransform ?? (m_CachedTransform = transform); } }
 
-    void Init()
+    protected override void Init()
     {
+        base.Init();
         m_Particle.gameObject.SetActive(false);
         m_Wave.SetActive(false);
     }

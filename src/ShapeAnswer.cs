@@ -21,11 +21,12 @@ public struct ShapeAnswer
     }
 
     /// <summary>
-    /// Scale is ignored; only the shape type decides correctness.
+    /// Correct when the shape type matches and the scale lies within the range, both ends
+    /// included.
     /// </summary>
     public bool IsCorrect(ShapeType shapeType, float scale)
     {
-        return this.shapeType == shapeType;
+        return this.shapeType == shapeType && scaleRange.Contains(scale);
     }
 
     /// <summary>
