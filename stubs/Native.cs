@@ -26,7 +26,14 @@ public static class Native
 
 	public static void enableAds(bool enable) { Print("enableAds", enable); AdsEnabled = enable; }
 
-	public static bool isConnectedGooglePlus() { Print("isConnectedGooglePlus"); return GooglePlusConnected; }
+	// Polled every frame while the Google+ panel is open, so it prints only when the answer changes.
+	static bool? s_LastGooglePlusAnswer;
+	public static bool isConnectedGooglePlus()
+	{
+		if (s_LastGooglePlusAnswer != GooglePlusConnected) { Print("isConnectedGooglePlus", GooglePlusConnected); }
+		s_LastGooglePlusAnswer = GooglePlusConnected;
+		return GooglePlusConnected;
+	}
 	public static void signInGooglePlus() { Print("signInGooglePlus"); GooglePlusConnected = true; }
 	public static void signOutGooglePlus() { Print("signOutGooglePlus"); GooglePlusConnected = false; }
 	public static void disconnectedGooglePlus() { Print("disconnectedGooglePlus"); GooglePlusConnected = false; }
