@@ -1,0 +1,44 @@
+// The start: does the engine's part for the game's scripts (scenes, frames, input, a text view of the screen).
+using System;
+using System.IO;
+using UnityEngine;
+
+static class Program
+{
+	public const float FrameTime = 1f / 60f;
+
+	static int Main(string[] args)
+	{
+		AdServer.Start(Settings.AdServerPort);
+		// A fixed seed: the same commands give the same run.
+		UnityEngine.Random.InitState(1);
+
+		EngineHost.RegisterScene("Main", MainScene.Build);
+		EngineHost.RegisterScene("Game", GameScene.Build);
+		EngineHost.RegisterScene("UI", UIScene.Build);
+		EngineHost.RegisterScene("Sound", SoundScene.Build);
+		EngineHost.LoadScene("Main");
+
+		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		var commands = new Commands();
+		string line;
+		while (!Quit && (line = input.ReadLine()) != null)
+		{
+			if (!commands.Run(line)) break;
+		}
+		AdServer.Stop();
+		return 0;
+	}
+
+	// The game asked the phone to quit.
+	static bool Quit => Native.QuitRequested;
+
+	// Runs frames of 1/60 s; stops early when the game quits.
+	public static void Frames(int count)
+	{
+		for (int i = 0; i < count && !Quit; i++)
+		{
+			EngineHost.Frame(FrameTime);
+		}
+	}
+}
