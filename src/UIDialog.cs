@@ -34,33 +34,34 @@ public class UIDialog : UIController
     }
 
     /// <summary>
-    /// The button is recorded before the callback runs, and the dialog closes after it.
+    /// The button is recorded and the dialog closed before the callback runs, so a callback may show
+    /// this dialog again.
     /// </summary>
     void OnPushNo()
     {
         m_SelectedButton = DIALOG_BUTTON.NO;
+        Close();
         if (actionOnYesNo != null) {
             actionOnYesNo.Invoke(m_SelectedButton);
         }
-        Close();
     }
 
     void OnPushYes()
     {
         m_SelectedButton = DIALOG_BUTTON.YES;
+        Close();
         if (actionOnYesNo != null) {
             actionOnYesNo.Invoke(m_SelectedButton);
         }
-        Close();
     }
 
     void OnPushOK()
     {
         m_SelectedButton = DIALOG_BUTTON.OK;
+        Close();
         if (actionOnOK != null) {
            actionOnOK.Invoke();
         }
-        Close();
     }
 
     void OnPushClose()
