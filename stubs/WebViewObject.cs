@@ -29,6 +29,7 @@ public class WebViewObject : MonoBehaviour
 	public void SetMargins(int left, int top, int right, int bottom)
 	{
 		Margins = new[] { left, top, right, bottom };
+		Console.WriteLine("[WebView] margins " + string.Join(",", Margins));
 	}
 
 	public void SetVisibility(bool visible)

@@ -188,6 +188,15 @@ class Commands
 				}
 			}
 		}
+		// A public property or field by that name: read it, or set a property to the value given.
+		var property = go.GetComponents<Component>().SelectMany(c => c.GetType().GetProperties().Where(p => p.Name == method)).FirstOrDefault();
+		if (property != null && !method.StartsWith("get_") && !method.StartsWith("set_"))
+		{
+			Send(words.Take(split).Append((argText == null ? "get_" : "set_") + method).Concat(words.Skip(split + 1)).ToList());
+			return;
+		}
+		var field = go.GetComponents<Component>().Select(c => (c, f: c.GetType().GetField(method))).FirstOrDefault(p => p.f != null);
+		if (field.f != null && argText == null) { Console.WriteLine("= " + Format(field.f.GetValue(field.c))); return; }
 		Console.WriteLine("? " + go.name + " has no method " + method);
 	}
 
@@ -200,7 +209,7 @@ class Commands
 	}
 
 	// Arguments for a reflected call: the given words converted to the parameter types (a colour as
-	// r,g,b[,a]), defaults (or no callback) for the rest.
+	// r,g,b[,a], a GameObject by name), defaults (a callback that prints when called) for the rest.
 	static object[] Fill(ParameterInfo[] ps, string[] args)
 	{
 		if (args.Length > ps.Length) return null;
@@ -213,6 +222,7 @@ class Commands
 				try
 				{
 					if (type == typeof(string)) values[i] = args[i];
+					else if (type == typeof(GameObject)) values[i] = Match(args[i]) ?? Match(args[i], true) ?? throw new ArgumentException(args[i]);
 					else if (type == typeof(Color))
 					{
 						var c = args[i].Split(',').Select(ParseFloat).ToArray();
@@ -223,6 +233,7 @@ class Commands
 				}
 				catch (Exception) { return null; }
 			}
+			else if (type == typeof(Action)) values[i] = (Action)(() => Console.WriteLine("[Host] " + ps[0].Member.Name + " called back"));
 			else if (ps[i].HasDefaultValue) values[i] = ps[i].DefaultValue;
 			else if (typeof(Delegate).IsAssignableFrom(type)) values[i] = null;
 			else return null;

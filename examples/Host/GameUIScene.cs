@@ -36,8 +36,21 @@ static class GameUIScene
 		Set(ui, "m_Clear", Clear(go, width, height));
 		Set(ui, "m_Message", Message(go, width));
 		Set(ui, "m_PauseUI", PauseUI(go, width, height));
-		Set(ui, "m_FpsLabel", Label(go, "Label FPS", "", -width / 2f + 150, height / 2f - 40));
+		Set(ui, "m_FpsLabel", Pin(Label(go, "Label FPS", ""), camera, 150, -40));
+		Pin(go.transform.Find("InGameUI/Pause/Button Pause").GetComponent<UISprite>(), camera, 90, -90);
 		return ui;
+	}
+
+	// Pinned to the screen's top-left corner (plus an offset) whatever the screen's size, as the corner widgets are.
+	static T Pin<T>(T widget, Camera camera, float x, float y) where T : UIWidget
+	{
+		var placement = Add<ScreenPlacement>(widget.gameObject);
+		placement.m_Camera = camera;
+		placement.m_HorizontalState = ScreenPlacement.HORIZONTAL_ALIGN.SCREEN_LEFT;
+		placement.m_VerticalState = ScreenPlacement.VERTICAL_ALIGN.SCREEN_TOP;
+		placement.m_ScreenPosition = new Vector3(x, y, 0);
+		Set(placement, "enabledZ", false);
+		return widget;
 	}
 
 	static T Get<T>(object target, string field)
@@ -89,7 +102,7 @@ static class GameUIScene
 
 		var pause = Container(go, "Pause");
 		Set(inGame, "m_PauseWidget", pause);
-		Button(pause.gameObject, "Button Pause", parent, "HandleClickPause", "button_pause", -width / 2f + 90, height / 2f - 90, 120, 120);
+		Button(pause.gameObject, "Button Pause", parent, "HandleClickPause", "button_pause", 0, 0, 120, 120);
 
 		var score = Container(go, "Score");
 		Set(inGame, "m_ScoreWidget", score);
@@ -120,11 +133,12 @@ static class GameUIScene
 			morphButtons.Add(button);
 		}
 
-		// One small sprite per shape; PlayerIndicator names them <Shape>_Default / <Shape>_Selected.
+		// One small sprite per shape, in PlayerIndicator's order (from Cross on); it names them <Shape>_Default / <Shape>_Selected.
 		var indicatorObject = Obj("Indicator", morph.gameObject, 0, height / 2f - 300);
 		var indicators = new List<UISprite>();
-		for (int i = 0; i < Shapes.Length; i++)
-			indicators.Add(Sprite(indicatorObject, "Indicator " + (i + 1), Shapes[i] + "_Default", 40, 40, -125 + 50 * i, 0));
+		var indicated = ShapeType.Cross;
+		for (int i = 0; i < Shapes.Length; i++, indicated = indicated.GetNext())
+			indicators.Add(Sprite(indicatorObject, "Indicator " + (i + 1), indicated + "_Default", 40, 40, -125 + 50 * i, 0));
 		Set(Add<PlayerIndicator>(indicatorObject), "m_IndicatorSprites", indicators);
 
 		Set(inGame, "m_TutorialSprite", Sprite(go, "Sprite Tutorial", "tutorial", 600, 200));

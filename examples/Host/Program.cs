@@ -1,5 +1,6 @@
 // The start: does the engine's part for the game's scripts (scenes, frames, input, a text view of the screen).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -18,6 +19,7 @@ static class Program
 		EngineHost.RegisterScene("UI", UIScene.Build);
 		EngineHost.RegisterScene("Sound", SoundScene.Build);
 		EngineHost.LoadScene("Main");
+		foreach (var ui in UnityEngine.Object.FindObjectsOfType<UICamera>()) s_UICameras[ui.GetComponent<Camera>()] = ui.GetComponent<Camera>().clearFlags;
 
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		var commands = new Commands();
@@ -39,6 +41,21 @@ static class Program
 		for (int i = 0; i < count && !Quit; i++)
 		{
 			EngineHost.Frame(FrameTime);
+			PrintClearFlags();
+		}
+	}
+
+	// The UI cameras' clear flags, printed when they change: SolidColor hides the game behind the UI (fortune telling).
+	static readonly Dictionary<Camera, CameraClearFlags> s_UICameras = new Dictionary<Camera, CameraClearFlags>();
+
+	static void PrintClearFlags()
+	{
+		foreach (var camera in new List<Camera>(s_UICameras.Keys))
+		{
+			if (camera == null || camera.clearFlags == s_UICameras[camera]) continue;
+			s_UICameras[camera] = camera.clearFlags;
+			var flags = camera.clearFlags == CameraClearFlags.SolidColor ? "SolidColor" : camera.clearFlags.ToString();
+			Console.WriteLine("[Camera] " + camera.transform.parent.name + " clear " + flags);
 		}
 	}
 }

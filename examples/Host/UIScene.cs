@@ -184,9 +184,10 @@ static class UIScene
 		var dragArea = Obj("Drag Area", go);
 		Widget(Add<UIWidget>(dragArea), 1000, 1400);
 		Collider(dragArea, 1000, 1400);
-		var draggable = Add<DraggablePanel>(dragArea);
+		var draggable = Add<DraggablePanel>(group);
 		Set(draggable, "m_GridPanel", group);
-		Add<SpringPanel>(dragArea).enabled = false;
+		Add<SpringPanel>(group).enabled = false;
+		Add<DraggablePanelContents>(dragArea).m_DraggablePanel = draggable;
 
 		var help = Obj("Help");
 		Add<UIPanel>(help);
@@ -249,7 +250,9 @@ static class UIScene
 		popup.GetComponent<UIPopupList>().items.AddRange(new[] { "Japanese", "English" });
 		Collider(popup, 400, 80);
 		Add<UIButtonActivate>(Button(go, "Button Language", null, null, "button_language", 0, 250)).target = popup;
-		Button(go, "Button HowTo", center.transform.Find("Panel HowTo").gameObject, "Open", "button_howto", 0, -100);
+		// A message would not reach the inactive how-to panel; the button's onClick calls it directly.
+		Button(go, "Button HowTo", null, null, "button_howto", 0, -100).GetComponent<UIButton>().onClick
+			.Add(new EventDelegate(center.transform.Find("Panel HowTo").GetComponent<UIHowTo>(), "Open"));
 		Button(go, "Button Close", go, "Close", "button_close", 0, -300);
 	}
 
