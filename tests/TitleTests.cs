@@ -19,4 +19,20 @@ public class TitleTests
 			Assert.Contains("[Audio] play normal", host.All);
 		}
 	}
+
+	[Fact]
+	public void TitleFadesInWithExtremeAndHardButtonsOnceHardIsCleared()
+	{
+		var run = new HostRun();
+		SaveFile.Write(run, "{\"CustomSaveDataVersion\":\"SaveData_1\"}", "{\"ClearedGameModes\":[1,2]}");
+		using (var host = run.Start())
+		{
+			Assert.Matches(@"sprite GameUI/TitleUI/Container/Sprite Title title alpha 0\.\d+", host.Do("wait 0.5"));
+			string screen = host.Do("wait 2.5");
+			Assert.Contains("sprite GameUI/TitleUI/Container/Sprite Title title\n", screen.Replace("\r", ""));
+			Assert.Contains("button GameUI/TitleUI/Container/Controls/Default/Button Hard", screen);
+			Assert.Contains("button GameUI/TitleUI/Container/Controls/Button Extreme", screen);
+			Assert.DoesNotContain("Button Secret", screen);
+		}
+	}
 }
