@@ -133,12 +133,7 @@ public class GameController : GameControllerBase
     /// </summary>
     public void StartTitle()
     {
-        m_Level = 1;
-        m_Point = 0;
-        m_LevelUpBefore = false;
-        m_GameRoot.Stage.Reset();
-        m_GameRoot.Player.Reset();
-        Singleton<ThemeManager>.I.Reset();
+        ResetRun();
         Singleton<ThemeManager>.I.UpdateDemo();
         m_GameRoot.Player.UpdateLevel();
         m_GameRoot.Player.Hide();
@@ -192,17 +187,25 @@ public class GameController : GameControllerBase
     /// </summary>
     public void Reset()
     {
+        ResetRun();
+        Singleton<ThemeManager>.I.UpdateLevel();
+        m_GameRoot.Player.UpdateLevel();
+        m_GameRoot.UI.Reset();
+        m_GameRoot.UI.HidePause();
+        Singleton<SoundPlayer>.I.Reset();
+    }
+
+    /// <summary>
+    /// Level 1, no score, and the stage, player and theme list back at their start.
+    /// </summary>
+    private void ResetRun()
+    {
         m_Level = 1;
         m_Point = 0;
         m_LevelUpBefore = false;
         m_GameRoot.Stage.Reset();
         m_GameRoot.Player.Reset();
         Singleton<ThemeManager>.I.Reset();
-        Singleton<ThemeManager>.I.UpdateLevel();
-        m_GameRoot.Player.UpdateLevel();
-        m_GameRoot.UI.Reset();
-        m_GameRoot.UI.HidePause();
-        Singleton<SoundPlayer>.I.Reset();
     }
 
     public bool IsClear()

@@ -11,15 +11,7 @@ static class GameUIScene
 	public static GameUI Build()
 	{
 		int width = Screen.width, height = Screen.height;
-		var root = Obj("UI Root Game", null, -5000, 10000);
-		Add<UIRoot>(root).manualHeight = height;
-		Add<UIPanel>(root);
-		var cameraObject = Obj("Camera", root);
-		var camera = Add<Camera>(cameraObject);
-		camera.orthographic = true;
-		camera.orthographicSize = height / 2f;
-		camera.clearFlags = CameraClearFlags.Depth;
-		Add<UICamera>(cameraObject);
+		var root = UIRootWithCamera("UI Root Game", -5000, height, out var camera);
 
 		var go = Obj("GameUI", root);
 		var ui = Add<GameUI>(go);

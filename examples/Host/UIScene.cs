@@ -35,18 +35,9 @@ static class UIScene
 
 	static void Root(string name, string orientation, float x, int width, int height)
 	{
-		var root = Obj(name, null, x, 10000);
-		Add<UIRoot>(root).manualHeight = height;
-		Add<UIPanel>(root);
+		var root = UIRootWithCamera(name, x, height, out var camera);
 		var manager = Add<UIManager>(root);
-
-		var cameraObject = Obj("Camera", root);
-		var camera = Add<Camera>(cameraObject);
-		camera.orthographic = true;
-		camera.orthographicSize = height / 2f;
-		camera.clearFlags = CameraClearFlags.Depth;
-		Add<UICamera>(cameraObject);
-		Set(manager, "m_UICamera", cameraObject);
+		Set(manager, "m_UICamera", camera.gameObject);
 
 		var center = Obj("Anchor Center", root);
 		Anchor(Obj("Anchor Bottom", root, 0, -height / 2f), camera, ScreenPlacement.VERTICAL_ALIGN.SCREEN_BOTTOM);
