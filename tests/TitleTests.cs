@@ -35,4 +35,16 @@ public class TitleTests
 			Assert.DoesNotContain("Button Secret", screen);
 		}
 	}
+
+	[Fact]
+	public void EscapeQuitsOnlyWhileNoPanelIsOpen()
+	{
+		using (var host = new HostRun().Start())
+		{
+			host.Do("wait 3", "tap Controls/Button Ranking", "wait 0.5", "key Escape");
+			Assert.DoesNotContain("applicationQuit", host.All);
+			host.Send("tap Panel BestScore/Scale/Button Close\nkey Escape");
+			Assert.Contains("[Native] applicationQuit()", host.WaitForExit());
+		}
+	}
 }
