@@ -109,8 +109,10 @@ public class HostRun
 			while (m_Lines.TryTake(out var line)) Add(line, null);
 		}
 
+		// The game's code must never throw: the engine prints such a fault and goes on, so it would pass unseen.
 		void Add(string line, StringBuilder text)
 		{
+			if (line.StartsWith("[Exception]")) throw new Xunit.Sdk.XunitException("The game threw: " + line + "\n" + m_All);
 			m_All.AppendLine(line);
 			text?.AppendLine(line);
 		}

@@ -30,7 +30,6 @@ public class SoundTests
 			// PauseAll stops the last track and restarts it; StopAll stops everything and forgets the names.
 			Assert.Matches(@"PauseAll true\n\[Audio\] stop extreme.*\n> send SoundManager PauseAll false\n\[Audio\] play extreme.*\n> send SoundManager StopAll\n\[Audio\] stop extreme", s.Replace("\r", ""));
 			Assert.Equal("", Results(s).Last());
-			Assert.DoesNotContain("[Exception]", host.All);
 		}
 	}
 
