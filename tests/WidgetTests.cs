@@ -54,6 +54,9 @@ public class WidgetTests
 			Assert.Matches(@"wait 0\.4\r?\n\[Host\] FadeOut called back", s);
 			Assert.Contains("sprite Fade black\n", s.Replace("\r", ""));
 			Assert.Contains("button Fade", s);
+			s = host.Do("wait 2", "tap Button Normal", "wait 0.5");
+			Assert.Contains("Button Normal is covered by UI Root Portrait/Fade", s);
+			Assert.Contains("state GameStateTitle", s);
 			s = host.Do("send \"UI Root Portrait\" FadeIn", "wait 0.6", "send \"UI Root Portrait\" CheckFadeIn");
 			Assert.Contains("[Host] FadeIn called back", s);
 			Assert.Equal("True", Results(s).Single());

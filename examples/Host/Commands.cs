@@ -34,7 +34,13 @@ class Commands
 			case "tap":
 				var tapped = Find(string.Join(" ", rest));
 				if (tapped != null && !ScreenText.Visible(tapped)) Console.WriteLine("? not visible: " + PathOf(tapped));
-				else if (tapped != null) { UICamera.Tap(tapped); Program.Frames(1); }
+				else if (tapped != null)
+				{
+					var hit = UICamera.Hit(tapped);
+					if (hit != tapped) Console.WriteLine("? " + PathOf(tapped) + " is covered by " + PathOf(hit));
+					UICamera.Tap(tapped);
+					Program.Frames(1);
+				}
 				break;
 			case "drag":
 				var dragged = Find(string.Join(" ", rest.Take(rest.Count - 1)));

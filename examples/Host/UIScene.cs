@@ -36,6 +36,7 @@ static class UIScene
 	static void Root(string name, string orientation, float x, int width, int height)
 	{
 		var root = UIRootWithCamera(name, x, height, out var camera);
+		camera.depth = 1;	// the panels and the fade are drawn over the game's own UI
 		var manager = Add<UIManager>(root);
 		Set(manager, "m_UICamera", camera.gameObject);
 
@@ -55,6 +56,7 @@ static class UIScene
 		Setting(center);
 
 		var fade = Widget(Sprite(root, "Fade", "black", width, height), width, height, 100).gameObject;
+		Add<UIPanel>(fade).depth = 10;	// over the panels, but under the Google+ panel that it dims the screen for
 		Add<AnimatedAlpha>(fade).alpha = 0f;
 		Collider(fade, width, height).enabled = false;
 		var animation = Add<Animation>(fade);
@@ -173,7 +175,7 @@ static class UIScene
 
 		var group = Obj("Panel Group", go);
 		var dragArea = Obj("Drag Area", go);
-		Widget(Add<UIWidget>(dragArea), 1000, 1400);
+		Widget(Add<UIWidget>(dragArea), 1000, 1400, -1);	// behind the page's buttons
 		Collider(dragArea, 1000, 1400);
 		var draggable = Add<DraggablePanel>(group);
 		Set(draggable, "m_GridPanel", group);
@@ -212,6 +214,7 @@ static class UIScene
 	{
 		var panel = Panel<UIGooglePlus>(center, "Panel GooglePlus");
 		var go = panel.gameObject;
+		go.GetComponent<UIPanel>().depth = 20;
 		Sprite<UISlicedSprite>(go, "Sprite Window", "window", 800, 900);
 		Set(panel, "m_SignInButton", Button(go, "Button SignIn", go, "OnPushSignIn", "gplus_signin", 0, 250));
 		Set(panel, "m_ShareButton", Button(go, "Button Share", go, "OnPushShare", "gplus_share", 0, 100));

@@ -23,9 +23,11 @@ public class UICamera : MonoBehaviour
         currentCamera = GetComponent<Camera>();
     }
 
-    // Host API: a touch down and up on go without movement.
+    // Host API: a touch down and up where go is on the screen, without movement. Like NGUI's touch ray it
+    // reaches the front-most collider there, which may be one that covers go.
     public static void Tap(GameObject go)
     {
+        go = Hit(go);
         BeginTouch();
         Notify(go, "OnPress", true);
         Notify(go, "OnClick", null);
@@ -44,6 +46,50 @@ public class UICamera : MonoBehaviour
             Notify(go, "OnDrag", step);
         }
         Notify(go, "OnPress", false);
+    }
+
+    // Front-most: the UI camera with the greatest depth first, then the panel, then the collider's widget
+    // with the greatest depth, then the one last in hierarchy order. Colliders of other UI roots are
+    // compared on the screen.
+    public static GameObject Hit(GameObject go)
+    {
+        var own = CameraOf(go.transform);
+        if (own == null) return go;
+        Vector3 point = own.WorldToScreenPoint(go.transform.position);
+        GameObject best = null;
+        float bestCamera = 0f, bestDepth = 0f;
+        foreach (var ui in Object.FindObjectsOfType<UICamera>())
+        {
+            var camera = ui.GetComponent<Camera>();
+            if (camera == null || ui.transform.parent == null) continue;
+            float pixels = Screen.height / (2f * camera.orthographicSize);
+            foreach (var c in ui.transform.parent.GetComponentsInChildren<BoxCollider>())
+            {
+                if (!c.enabled) continue;
+                var t = c.transform;
+                Vector3 center = camera.WorldToScreenPoint(t.TransformPoint(c.center));
+                Vector3 size = Vector3.Scale(c.size, t.lossyScale) * pixels;
+                if (Mathf.Abs(point.x - center.x) > Mathf.Abs(size.x) / 2f || Mathf.Abs(point.y - center.y) > Mathf.Abs(size.y) / 2f) continue;
+                var widget = c.GetComponent<UIWidget>();
+                UIPanel panel = null;
+                for (var p = t; p != null && panel == null; p = p.parent) panel = p.GetComponent<UIPanel>();
+                float depth = (panel != null ? panel.depth * 10000f : 0f) + (widget != null ? widget.depth : 0f);
+                if (best == null || camera.depth > bestCamera || (camera.depth == bestCamera && depth >= bestDepth))
+                {
+                    best = c.gameObject;
+                    bestCamera = camera.depth;
+                    bestDepth = depth;
+                }
+            }
+        }
+        return best ?? go;
+    }
+
+    static Camera CameraOf(Transform t)
+    {
+        while (t != null && t.GetComponent<UIRoot>() == null) t = t.parent;
+        var ui = t != null ? t.GetComponentInChildren<UICamera>() : null;
+        return ui != null ? ui.GetComponent<Camera>() : null;
     }
 
     static void BeginTouch()

@@ -86,6 +86,8 @@ public class UISprite : UIWidget
 public class UIPanel : UIRect
 {
     [SerializeField] protected float mAlpha = 1f;
+    // Panels with a greater depth are drawn, and touched, over the others.
+    public int depth;
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 }

@@ -83,6 +83,7 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
+		public float depth;
 
 		public float aspect => (float)Screen.width / Screen.height;
 
