@@ -36,6 +36,7 @@ public class PanelTests
 			Assert.Contains("Grid/Hard/Label Score \"---\"", screen);
 			Assert.Contains("Grid/Hard/Sprite Lock lock", screen);
 			Assert.DoesNotContain("Grid/Extreme", screen);
+			Assert.Contains("Button Share is covered by UI Root Portrait/Anchor Center/Panel BestScore/Blocker", screen);
 			Assert.DoesNotContain("Panel SNS", screen);   // one side panel at a time
 			screen = host.Do("tap Panel BestScore/Scale/Button Close", "tap Controls/Button Share");
 			Assert.DoesNotContain("Panel BestScore/", screen.Replace("> tap Panel BestScore", ""));

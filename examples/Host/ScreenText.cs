@@ -2,11 +2,13 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 static class ScreenText
 {
 	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 	public static void Show()
 	{
@@ -37,11 +39,13 @@ static class ScreenText
 				Console.WriteLine("sprite " + path + " " + sprite.spriteName + fill + faded);
 			}
 		}
+		// Tappable: something takes the touch, or a drawn widget's collider stops it (a panel's
+		// invisible blocker is left out).
 		var collider = t.GetComponent<BoxCollider>();
-		if (path != "" && Visible(t.gameObject) && (t.GetComponent<UIButton>() != null || t.GetComponent<UIButtonMessage>() != null || t.GetComponent<MorphButton>() != null
-			|| (collider != null && collider.enabled)))
+		bool takesTouch = t.GetComponents<MonoBehaviour>().Any(b => new[] { "OnClick", "OnPress", "OnDrag" }.Any(m => b.GetType().GetMethod(m, Any) != null));
+		if (path != "" && Visible(t.gameObject) && (takesTouch || (collider != null && collider.enabled && t.GetComponent<UISprite>() != null)))
 		{
-			Console.WriteLine("button " + path);
+			Console.WriteLine("button " + path + (UICamera.Hit(t.gameObject) != t.gameObject ? " (covered)" : ""));
 		}
 		for (int i = 0; i < t.childCount; i++)
 		{

@@ -86,11 +86,15 @@ static class UIScene
 		return clip;
 	}
 
-	// A panel under the centre anchor, inactive until opened, with its controller.
+	// A panel under the centre anchor, inactive until opened, with its controller and, behind its
+	// own widgets, a collider over the whole screen that keeps touches from what lies under it.
 	static T Panel<T>(GameObject center, string name) where T : Component
 	{
 		var go = Inactive(Obj(name, center));
 		Add<UIPanel>(go);
+		var blocker = Obj("Blocker", go);
+		Widget(Add<UIWidget>(blocker), 4000, 4000, -100);
+		Collider(blocker, 4000, 4000);
 		return Add<T>(go);
 	}
 
