@@ -41,8 +41,8 @@ static class UIScene
 		Set(manager, "m_UICamera", camera.gameObject);
 
 		var center = Obj("Anchor Center", root);
-		Anchor(Obj("Anchor Bottom", root, 0, -height / 2f), camera, ScreenPlacement.VERTICAL_ALIGN.SCREEN_BOTTOM);
-		Anchor(Obj("Anchor Top", root, 0, height / 2f), camera, ScreenPlacement.VERTICAL_ALIGN.SCREEN_TOP);
+		Anchor(Obj("Anchor Bottom", root), camera, ScreenPlacement.VERTICAL_ALIGN.SCREEN_BOTTOM);
+		Anchor(Obj("Anchor Top", root), camera, ScreenPlacement.VERTICAL_ALIGN.SCREEN_TOP);
 
 		FortuneTelling(center, "Panel FortuneTelling " + orientation, width, height);
 		RecommendApp(center, width, height);
