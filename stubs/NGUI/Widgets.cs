@@ -22,10 +22,7 @@ public abstract class UIRect : MonoBehaviour
         }
     }
 
-    public AnchorPoint leftAnchor = new AnchorPoint(0f);
     public AnchorPoint rightAnchor = new AnchorPoint(1f);
-    public AnchorPoint bottomAnchor = new AnchorPoint(0f);
-    public AnchorPoint topAnchor = new AnchorPoint(1f);
 
     public abstract float alpha { get; set; }
 

@@ -97,7 +97,6 @@ namespace UnityEngine
 		public AnimationState this[string name] => m_States.Find(s => s.name == name);
 
 		public bool isPlaying => m_Playing != null;
-		public bool IsPlaying(string name) => m_Playing != null && m_Playing.name == name;
 
 		public void AddClip(AnimationClip clip, string newName)
 		{

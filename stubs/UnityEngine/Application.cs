@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static bool isPlaying => true;
 		public static string loadedLevelName { get; internal set; } = "";
 
-		public static string persistentDataPath { get { Directory.CreateDirectory(Settings.SaveFolder); return Settings.SaveFolder; } }
 
 		public static string temporaryCachePath
 		{
@@ -24,7 +23,6 @@ namespace UnityEngine
 		}
 
 		public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		public static string dataPath => AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 
 		public static SystemLanguage systemLanguage =>
 			Enum.TryParse(Settings.Language, true, out SystemLanguage lang) ? lang : SystemLanguage.Unknown;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's PlayerPrefs (not the real engine): int/float/string values kept in Settings.SaveFolder/playerprefs.json, read lazily, written on Save (and at pause and exit).
+// Stand-in for the Unity engine's PlayerPrefs (not the real engine): string values kept in Settings.SaveFolder/playerprefs.json, read lazily, written on Save (and at pause and exit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,16 +9,12 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, int> s_Ints = new Dictionary<string, int>();
-		static Dictionary<string, float> s_Floats = new Dictionary<string, float>();
 		static Dictionary<string, string> s_Strings = new Dictionary<string, string>();
 		static string s_File;
 		static bool s_Dirty, s_Hooked;
 
 		class Data
 		{
-			public Dictionary<string, int> ints { get; set; }
-			public Dictionary<string, float> floats { get; set; }
 			public Dictionary<string, string> strings { get; set; }
 		}
 
@@ -40,8 +36,6 @@ namespace UnityEngine
 			if (File.Exists(file))
 				try { d = JsonSerializer.Deserialize<Data>(File.ReadAllText(file), s_Json); }
 				catch (Exception e) { Debug.LogWarning("PlayerPrefs: unreadable " + file + ": " + e.Message); }
-			s_Ints = d?.ints ?? new Dictionary<string, int>();
-			s_Floats = d?.floats ?? new Dictionary<string, float>();
 			s_Strings = d?.strings ?? new Dictionary<string, string>();
 			if (!s_Hooked)
 			{
@@ -50,39 +44,17 @@ namespace UnityEngine
 			}
 		}
 
-		static void Changed(string key, object except)
-		{
-			if (except != (object)s_Ints) s_Ints.Remove(key);
-			if (except != (object)s_Floats) s_Floats.Remove(key);
-			if (except != (object)s_Strings) s_Strings.Remove(key);
-			s_Dirty = true;
-		}
+		public static void SetString(string key, string value) { Ensure(); s_Strings[key] = value; s_Dirty = true; }
 
-		public static void SetInt(string key, int value) { Ensure(); Changed(key, s_Ints); s_Ints[key] = value; }
-		public static void SetFloat(string key, float value) { Ensure(); Changed(key, s_Floats); s_Floats[key] = value; }
-		public static void SetString(string key, string value) { Ensure(); Changed(key, s_Strings); s_Strings[key] = value; }
-
-		public static int GetInt(string key, int defaultValue = 0) { Ensure(); return s_Ints.TryGetValue(key, out var v) ? v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { Ensure(); return s_Floats.TryGetValue(key, out var v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { Ensure(); return s_Strings.TryGetValue(key, out var v) ? v : defaultValue; }
 
-		public static bool HasKey(string key) { Ensure(); return s_Ints.ContainsKey(key) || s_Floats.ContainsKey(key) || s_Strings.ContainsKey(key); }
-		public static void DeleteKey(string key) { Ensure(); Changed(key, null); }
-
-		public static void DeleteAll()
-		{
-			Ensure();
-			s_Ints.Clear();
-			s_Floats.Clear();
-			s_Strings.Clear();
-			s_Dirty = true;
-		}
+		public static bool HasKey(string key) { Ensure(); return s_Strings.ContainsKey(key); }
 
 		public static void Save()
 		{
 			Ensure();
 			Directory.CreateDirectory(Settings.SaveFolder);
-			File.WriteAllText(s_File, JsonSerializer.Serialize(new Data { ints = s_Ints, floats = s_Floats, strings = s_Strings }, s_Json));
+			File.WriteAllText(s_File, JsonSerializer.Serialize(new Data { strings = s_Strings }, s_Json));
 			s_Dirty = false;
 		}
 	}

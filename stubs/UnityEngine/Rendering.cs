@@ -87,15 +87,6 @@ namespace UnityEngine
 
 		public float aspect => (float)Screen.width / Screen.height;
 
-		public static Camera main
-		{
-			get
-			{
-				foreach (var c in FindObjectsOfType<Camera>())
-					if (c.enabled && c.gameObject.tag == "MainCamera") return c;
-				return null;
-			}
-		}
 
 		// Half extents of the view at distance z in front of the camera.
 		Vector2 HalfSize(float z)
