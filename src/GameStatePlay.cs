@@ -46,7 +46,7 @@ public class GameStatePlay : GameStateBase
             // The tutorial's last message was the start signal, so the run goes on at once.
             m_Resume = false;
             ShowControls();
-            m_Running = true;
+            Run();
             return;
         }
 
@@ -62,10 +62,7 @@ public class GameStatePlay : GameStateBase
             }, () =>
             {
                 ShowControls();
-                ui.InGame.FlashReadyGoSprite(() =>
-                {
-                    m_Running = true;
-                });
+                ui.InGame.FlashReadyGoSprite(Run);
             });
         });
     }
@@ -102,8 +99,16 @@ public class GameStatePlay : GameStateBase
         var inGame = GameRoot.UI.InGame;
         inGame.ShowScore();
         inGame.ShowMorph();
-        inGame.ShowPause();
         m_Playing = true;
+    }
+
+    /// <summary>
+    /// The run starts at "Go", and with it the pause button.
+    /// </summary>
+    private void Run()
+    {
+        m_Running = true;
+        GameRoot.UI.InGame.ShowPause();
     }
 
     /// <summary>
@@ -233,10 +238,16 @@ public class GameStatePlay : GameStateBase
         clear.SetScore(point);
         clear.Show(mode == GameMode.Hard ? GameMode.Extreme : GameMode.Hard, () =>
         {
-            Singleton<RewardManager>.I.ShowClearDialog(0.5f, App.UI.GetGameMessage(Game_msg.HINT_REVIEW), () =>
+            // However the clear dialog is closed (Yes, No or its back button), the title comes back.
+            var dialog = App.UI.Dialog;
+            System.Action backToTitle = null;
+            backToTitle = () =>
             {
+                dialog.OnClose -= backToTitle;
                 clear.Hide(() => Owner.StartTitle());
-            });
+            };
+            dialog.OnClose += backToTitle;
+            Singleton<RewardManager>.I.ShowClearDialog(0.5f, App.UI.GetGameMessage(Game_msg.HINT_REVIEW), () => { });
         });
     }
 
