@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Share menu: posts the common share message to Twitter, LINE or WhatsApp, or opens the Google+
-/// panel. Each post stamps the post date that the SNS reward checks on a later resume.
+/// panel. Each post stamps the post date that the SNS reward checks on a later resume; LINE and
+/// WhatsApp post only when their app is installed.
 /// </summary>
 public class UISNS : UIController
 {
@@ -22,14 +23,20 @@ public class UISNS : UIController
 
     void OnPushLine()
     {
-        Singleton<RewardManager>.I.UpdateSNSPostDate();
+        if (Native.checkInstallPackage("jp.naver.line.android"))
+        {
+            Singleton<RewardManager>.I.UpdateSNSPostDate();
+        }
         Native.SNSTrackPageView("/line");
         App.UI.PostLine(CreateMessage());
     }
 
     void OnPushWhatsApp()
     {
-        Singleton<RewardManager>.I.UpdateSNSPostDate();
+        if (Native.checkInstallPackage("com.whatsapp"))
+        {
+            Singleton<RewardManager>.I.UpdateSNSPostDate();
+        }
         Native.SNSTrackPageView("/whatsapp");
         App.UI.PostWhatsApp(CreateMessage());
     }
