@@ -21,6 +21,8 @@ public class UIRecommendApp : UIController
                 }
             },
             true);
+        // Leaves the bottom of the screen to the panel's close button.
+        m_WebView.SetMargins(0, 0, 0, (int)(Screen.height * 0.165f));
     }
 
     public override void Close()
