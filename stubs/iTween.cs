@@ -270,7 +270,8 @@ public class iTween : MonoBehaviour
     {
         foreach (var other in gameObject.GetComponents<iTween>())
         {
-            if (other == this || !other.m_Running || other.m_Kind != m_Kind) continue;
+            // Value tweens only call back; like iTween's, they never stop one another.
+            if (other == this || !other.m_Running || other.m_Kind != m_Kind || m_Kind == Kind.Value) continue;
             if (SameArgs(other.m_Args)) { Dispose(); return; }
             other.Dispose();
         }
