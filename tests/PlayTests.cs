@@ -81,7 +81,7 @@ public class PlayTests
 			Assert.Contains("ClearUI/Container/Score/Label Score \"30\"", screen);
 			Assert.Contains("Unlock Hard", screen);
 			Assert.Contains("ClearedGameModes\\\":[1]", run.SavedPrefs);
-			screen = host.Do("tap Button No", "wait 3");
+			screen = host.Do("tap Panel Dialog/Scale/Button Back", "wait 3");   // closed without an answer
 			Assert.Contains("state GameStateTitle", screen);
 			Assert.Contains("button GameUI/TitleUI/Container/Controls/Default/Button Hard", screen);
 			Assert.DoesNotContain("Button Extreme", screen);

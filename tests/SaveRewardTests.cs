@@ -102,7 +102,7 @@ static class SaveFile
 	public static void Write(HostRun run, string settings, string progress)
 	{
 		var strings = new JsonObject { [SettingsKey] = settings, ["SaveData_1"] = progress };
-		File.WriteAllText(PathOf(run), new JsonObject { ["ints"] = new JsonObject(), ["floats"] = new JsonObject(), ["strings"] = strings }.ToJsonString());
+		File.WriteAllText(PathOf(run), new JsonObject { ["strings"] = strings }.ToJsonString());
 	}
 
 	public static string Setting(HostRun run, string field) => JsonNode.Parse((string)JsonNode.Parse(run.SavedPrefs)["strings"][SettingsKey])[field].ToJsonString();

@@ -33,6 +33,7 @@ public class TitleTests
 			Assert.Contains("button GameUI/TitleUI/Container/Controls/Default/Button Hard", screen);
 			Assert.Contains("button GameUI/TitleUI/Container/Controls/Button Extreme", screen);
 			Assert.DoesNotContain("Button Secret", screen);
+			Assert.DoesNotContain("(covered)", screen);
 		}
 	}
 

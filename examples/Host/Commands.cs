@@ -36,15 +36,19 @@ class Commands
 				if (tapped != null && !ScreenText.Visible(tapped)) Console.WriteLine("? not visible: " + PathOf(tapped));
 				else if (tapped != null)
 				{
-					var hit = UICamera.Hit(tapped);
-					if (hit != tapped) Console.WriteLine("? " + PathOf(tapped) + " is covered by " + PathOf(hit));
+					Covered(tapped);
 					UICamera.Tap(tapped);
 					Program.Frames(1);
 				}
 				break;
 			case "drag":
 				var dragged = Find(string.Join(" ", rest.Take(rest.Count - 1)));
-				if (dragged != null) { UICamera.Drag(dragged, ParseFloat(rest[rest.Count - 1])); Program.Frames(1); }
+				if (dragged != null)
+				{
+					Covered(dragged);
+					UICamera.Drag(dragged, ParseFloat(rest[rest.Count - 1]));
+					Program.Frames(1);
+				}
 				break;
 			case "pinch":
 				TouchGesture.Pinch(ParseFloat(rest[0]));
@@ -72,6 +76,13 @@ class Commands
 				break;
 		}
 		return true;
+	}
+
+	// The touch goes to whatever lies over the object, as on the phone; say so.
+	static void Covered(GameObject go)
+	{
+		var hit = UICamera.Hit(go);
+		if (hit != go) Console.WriteLine("? " + PathOf(go) + " is covered by " + PathOf(hit));
 	}
 
 	static string StripComment(string line)
@@ -120,14 +131,19 @@ class Commands
 
 	static GameObject Match(string name, bool inactive = false)
 	{
+		GameObject found = null;
 		foreach (var go in EngineHost.SceneObjects)
 		{
 			if (go.activeInHierarchy == inactive) continue;
-			if (go.name == name) return go;
 			var path = PathOf(go);
-			if (path == name || path.EndsWith("/" + name)) return go;
+			if (go.name != name && path != name && !path.EndsWith("/" + name)) continue;
+			// Of inactive matches, one under an active root (the current orientation's UI) comes first.
+			var root = go.transform;
+			while (root.parent != null) root = root.parent;
+			if (!inactive || root.gameObject.activeSelf) return go;
+			found = found ?? go;
 		}
-		return null;
+		return found;
 	}
 
 	static GameObject Find(string name)
@@ -239,12 +255,26 @@ class Commands
 				}
 				catch (Exception) { return null; }
 			}
-			else if (type == typeof(Action)) values[i] = (Action)(() => Console.WriteLine("[Host] " + ps[0].Member.Name + " called back"));
-			else if (ps[i].HasDefaultValue) values[i] = ps[i].DefaultValue;
-			else if (typeof(Delegate).IsAssignableFrom(type)) values[i] = null;
+			else if (ps[i].HasDefaultValue && !typeof(Delegate).IsAssignableFrom(type)) values[i] = ps[i].DefaultValue;
+			else if (typeof(Delegate).IsAssignableFrom(type)) values[i] = Callback(type, ps[0].Member.Name);
 			else return null;
 		}
 		return values;
+	}
+
+	// A callback of any delegate type that prints when it is called (with its arguments, if any).
+	static Delegate Callback(Type type, string method)
+	{
+		var parameters = type.GetMethod("Invoke").GetParameters().Select(p => System.Linq.Expressions.Expression.Parameter(p.ParameterType)).ToArray();
+		var args = System.Linq.Expressions.Expression.NewArrayInit(typeof(object), parameters.Select(p => System.Linq.Expressions.Expression.Convert(p, typeof(object))));
+		var print = typeof(Commands).GetMethod(nameof(CalledBack), BindingFlags.Static | BindingFlags.NonPublic);
+		var body = System.Linq.Expressions.Expression.Call(print, System.Linq.Expressions.Expression.Constant(method), args);
+		return System.Linq.Expressions.Expression.Lambda(type, body, parameters).Compile();
+	}
+
+	static void CalledBack(string method, object[] args)
+	{
+		Console.WriteLine("[Host] " + method + " called back" + (args.Length > 0 ? " " + string.Join(" ", args) : ""));
 	}
 
 	static string Format(object value)

@@ -64,7 +64,7 @@ static class GameUIScene
 		Set(title, "m_NormalButton", ModeButton(modes.gameObject, go, "Normal", -250, 0));
 		Set(title, "m_HardButton", ModeButton(modes.gameObject, go, "Hard", 250, 0));
 		Set(title, "m_SecretButton", ModeButton(modes.gameObject, go, "Secret", 250, 0));
-		Set(title, "m_ExtremeButton", ModeButton(controls.gameObject, go, "Extreme", 380, -150));
+		Set(title, "m_ExtremeButton", ModeButton(controls.gameObject, go, "Extreme", 380, 170));
 		var tutorial = Button(controls.gameObject, "Button Tutorial", go, "HandleClickTutorial", "button_tutorial", -360, -500, 160, 160);
 		Button(controls.gameObject, "Button Apps", go, "HandleClickApps", "button_apps", -120, -500, 160, 160);
 		Button(controls.gameObject, "Button Share", go, "HandleClickShare", "button_share", 120, -500, 160, 160);

@@ -40,12 +40,15 @@ static class UIScene
 		var manager = Add<UIManager>(root);
 		Set(manager, "m_UICamera", camera.gameObject);
 
+		// The panels are laid out for a portrait screen 1920 high; a landscape screen shows them scaled down
+		// (set once they are built, since parenting keeps an object's world scale).
 		var center = Obj("Anchor Center", root);
+		float scale = Mathf.Min(1f, height / 1920f);
 		Anchor(Obj("Anchor Bottom", root), camera, ScreenPlacement.VERTICAL_ALIGN.SCREEN_BOTTOM);
 		Anchor(Obj("Anchor Top", root), camera, ScreenPlacement.VERTICAL_ALIGN.SCREEN_TOP);
 
-		FortuneTelling(center, "Panel FortuneTelling " + orientation, width, height);
-		RecommendApp(center, width, height);
+		FortuneTelling(center, "Panel FortuneTelling " + orientation, (int)(width / scale), (int)(height / scale));
+		RecommendApp(center, (int)(width / scale), (int)(height / scale));
 		SNS(center);
 		Dialog(center, "Panel TutorialDialog", "Sprite Tutorial");
 		Dialog(center, "Panel Dialog", null);
@@ -54,6 +57,7 @@ static class UIScene
 		GooglePlus(center);
 		NameAlert(center);
 		Setting(center);
+		center.transform.localScale = new Vector3(scale, scale, 1f);
 
 		var fade = Widget(Sprite(root, "Fade", "black", width, height), width, height, 100).gameObject;
 		Add<UIPanel>(fade).depth = 10;	// over the panels, but under the Google+ panel that it dims the screen for
@@ -88,10 +92,10 @@ static class UIScene
 
 	// A panel under the centre anchor, inactive until opened, with its controller and, behind its
 	// own widgets, a collider over the whole screen that keeps touches from what lies under it.
-	static T Panel<T>(GameObject center, string name) where T : Component
+	static T Panel<T>(GameObject center, string name, int depth = 1) where T : Component
 	{
 		var go = Inactive(Obj(name, center));
-		Add<UIPanel>(go);
+		Add<UIPanel>(go).depth = depth;
 		var blocker = Obj("Blocker", go);
 		Widget(Add<UIWidget>(blocker), 4000, 4000, -100);
 		Collider(blocker, 4000, 4000);
@@ -128,7 +132,7 @@ static class UIScene
 
 	static void Dialog(GameObject center, string name, string picture)
 	{
-		var dialog = Panel<UIDialog>(center, name);
+		var dialog = Panel<UIDialog>(center, name, 5);	// dialogs come up over the side panels
 		var go = dialog.gameObject;
 		var scale = Obj("Scale", go);
 		Set(dialog, "m_ScaleObject", scale);
@@ -174,7 +178,7 @@ static class UIScene
 
 	static void HowTo(GameObject center)
 	{
-		var howTo = Panel<UIHowTo>(center, "Panel HowTo");
+		var howTo = Panel<UIHowTo>(center, "Panel HowTo", 3);	// over the settings that open it
 		var go = howTo.gameObject;
 
 		var group = Obj("Panel Group", go);
@@ -187,7 +191,7 @@ static class UIScene
 		Add<DraggablePanelContents>(dragArea).m_DraggablePanel = draggable;
 
 		var help = Obj("Help");
-		Add<UIPanel>(help);
+		Add<UIPanel>(help).depth = 3;	// a page is drawn with the how-to panel that holds it
 		var picture = Sprite(help, "Sprite", "help00", 1000, 1400);
 		Inactive(picture.gameObject);
 		Collider(picture.gameObject, 1000, 1400);
@@ -216,9 +220,8 @@ static class UIScene
 
 	static void GooglePlus(GameObject center)
 	{
-		var panel = Panel<UIGooglePlus>(center, "Panel GooglePlus");
+		var panel = Panel<UIGooglePlus>(center, "Panel GooglePlus", 20);	// over the fade it dims the screen with
 		var go = panel.gameObject;
-		go.GetComponent<UIPanel>().depth = 20;
 		Sprite<UISlicedSprite>(go, "Sprite Window", "window", 800, 900);
 		Set(panel, "m_SignInButton", Button(go, "Button SignIn", go, "OnPushSignIn", "gplus_signin", 0, 250));
 		Set(panel, "m_ShareButton", Button(go, "Button Share", go, "OnPushShare", "gplus_share", 0, 100));
@@ -229,7 +232,7 @@ static class UIScene
 
 	static void NameAlert(GameObject center)
 	{
-		var go = Panel<UIAlertName>(center, "Panel NameAlert").gameObject;
+		var go = Panel<UIAlertName>(center, "Panel NameAlert", 5).gameObject;
 		Sprite<UISlicedSprite>(go, "Sprite Window", "window", 800, 500);
 		Label(go, "Label Message", "Please enter a valid name", 0, 120);
 		var input = Add<UIInputSaved>(Sprite<UITiledSprite>(go, "Input Name", "input_bg", 600, 80).gameObject);

@@ -34,9 +34,10 @@ public class UICamera : MonoBehaviour
         Notify(go, "OnPress", false);
     }
 
-    // Host API: a touch on go that moves dx screen pixels sideways in a few steps, starting at the screen centre.
+    // Host API: a touch where go is (reaching the front-most collider there, as in Tap) that moves dx screen pixels sideways in a few steps, starting at the screen centre.
     public static void Drag(GameObject go, float dx)
     {
+        go = Hit(go);
         BeginTouch();
         Notify(go, "OnPress", true);
         var step = new Vector2(dx / DragSteps, 0f);
