@@ -17,6 +17,7 @@ public class GameStatePlay : GameStateBase
     private bool m_Running;
     private bool m_Paused;
     private bool m_Resume;
+    private bool m_Retry;
 
     /// <summary>
     /// Set before entering to go on with a run that is already reset, skipping the opening.
@@ -54,17 +55,31 @@ public class GameStatePlay : GameStateBase
         ui.InGame.Hide();
         GameRoot.Player.Hide();
         var mode = Owner.Mode;
-        ui.Title.ShowCircleInEffect(mode, () =>
+        // A retry starts from the game itself; only a start from the title closes in on its mode circle.
+        bool fromTitle = !m_Retry;
+        m_Retry = false;
+        System.Action appear = () =>
         {
             GameRoot.Player.ShowAppearEffect(() =>
             {
-                ui.Title.ShowCircleOutEffect(mode, null);
+                if (fromTitle)
+                {
+                    ui.Title.ShowCircleOutEffect(mode, null);
+                }
             }, () =>
             {
                 ShowControls();
                 ui.InGame.FlashReadyGoSprite(Run);
             });
-        });
+        };
+        if (fromTitle)
+        {
+            ui.Title.ShowCircleInEffect(mode, appear);
+        }
+        else
+        {
+            appear();
+        }
     }
 
     public override void OnExit()
@@ -297,6 +312,7 @@ public class GameStatePlay : GameStateBase
     {
         GameRoot.UI.HidePause();
         GameRoot.UI.Result.Hide();
+        m_Retry = true;
         Owner.StartGame(Owner.Mode);
     }
 
