@@ -59,8 +59,12 @@ class Commands
 				Program.Frames(1);
 				break;
 			case "pause":
+				EngineHost.ApplicationPause(true);
+				Program.Paused = true;
+				break;
 			case "resume":
-				EngineHost.ApplicationPause(verb == "pause");
+				Program.Paused = false;
+				EngineHost.ApplicationPause(false);
 				Program.Frames(1);
 				break;
 			case "send":

@@ -36,9 +36,12 @@ static class Program
 	static bool Quit => Native.QuitRequested;
 
 	// Runs frames of 1/60 s; stops early when the game quits.
+	// While the phone has the app in the background, no frames run.
+	public static bool Paused;
+
 	public static void Frames(int count)
 	{
-		for (int i = 0; i < count && !Quit; i++)
+		for (int i = 0; i < count && !Quit && !Paused; i++)
 		{
 			EngineHost.Frame(FrameTime);
 			PrintClearFlags();
