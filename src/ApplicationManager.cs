@@ -12,8 +12,6 @@ public class ApplicationManager : MonoBehaviour
         FORTUNETELLING,
     }
 
-    private STATE m_State = STATE.GAME;
-
     /// <summary>
     /// Language for server queries; languages other than Japanese, Korean and Chinese use English.
     /// </summary>
@@ -49,7 +47,6 @@ public class ApplicationManager : MonoBehaviour
 
     public void Change(STATE state)
     {
-        m_State = state;
         switch (state)
         {
             case STATE.FORTUNETELLING:

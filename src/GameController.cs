@@ -39,7 +39,6 @@ public class GameController : GameControllerBase
     public GameMode Mode
     {
         get { return m_Mode; }
-        set { m_Mode = value; }
     }
 
     public ModeData ModeData { get { return GetModeData(m_Mode); } }

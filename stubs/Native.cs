@@ -1,13 +1,11 @@
-// Stand-in for the phone's native bridge (not the real plug-in): keeps ads/Google+/notification state, prints each call, reports network and installed apps from Settings.
+// Stand-in for the phone's native bridge (not the real plug-in): keeps ads and Google+ state, prints each call, reports network and installed apps from Settings.
 using System;
-using System.Collections.Generic;
 
 public static class Native
 {
 	public static bool AdsEnabled = true;
 	public static bool GooglePlusConnected = Settings.GooglePlusSignedIn;
 	public static bool QuitRequested;
-	public static readonly List<(int id, string title, string message, int delay)> Notifications = new List<(int, string, string, int)>();
 
 	static void Print(string name, params object[] args)
 	{
@@ -21,7 +19,6 @@ public static class Native
 	public static void registerLocalNotification(int id, string title, string message, int delay)
 	{
 		Print("registerLocalNotification", id, title, message, delay);
-		Notifications.Add((id, title, message, delay));
 	}
 
 	public static void enableAds(bool enable) { Print("enableAds", enable); AdsEnabled = enable; }

@@ -7,12 +7,10 @@ namespace SoundEffect
 {
 	public static class SoundEffectPlayer
 	{
-		public static int MaxStreams;
 		static readonly Dictionary<int, string> s_Files = new Dictionary<int, string>();
 
 		public static void Initialize(int maxStreams)
 		{
-			MaxStreams = maxStreams;
 			s_Files.Clear();
 		}
 

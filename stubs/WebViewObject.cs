@@ -11,13 +11,11 @@ public class WebViewObject : MonoBehaviour
 	public string Url;
 	public int[] Margins = new int[4];
 	public bool Visible;
-	public bool Transparent;
 	private Action<string> m_Callback;
 
 	public void Init(Action<string> callback, bool transparent)
 	{
 		m_Callback = callback;
-		Transparent = transparent;
 	}
 
 	public void LoadURL(string url)
