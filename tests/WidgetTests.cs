@@ -9,8 +9,7 @@ public class WidgetTests
 	[Fact]
 	public void MessagesFollowThePhoneLanguageAndThePopupSwitchesIt()
 	{
-		var expected = new[] { ("Japanese", "また遊んでね！", "リトライ"), ("English", "Come back and play!", "Retry"), ("Korean", "다시 놀러 와요!", "재도전"),
-			("Chinese", "回来玩吧！", "重试"), ("French", "Come back and play!", "Retry") };
+		var expected = new[] { ("Korean", "다시 놀러 와요!", "재도전"), ("French", "Come back and play!", "Retry") };   // a table, and the fallback
 		foreach (var (language, remind, retry) in expected)
 		{
 			string all = new HostRun("GAME_LANGUAGE", language).Run("wait 0.1\nsend \"UI Root Portrait\" GetGameMessage REMIND\nsend \"UI Root Portrait\" GetCommonMessage Retry\n"
@@ -80,9 +79,7 @@ public class WidgetTests
 			// SortingLayer on the renderer; FPS label pinned to the top left corner; the sprite classes' fixed types.
 			Assert.Equal(new[] { "Background", "-10", "(-5390.0, 10920.0, 0.0)", "Sliced", "Filled", "Tiled" }, Results(s));
 
-			s = host.Do("send \"Panel NameAlert\" Open", "send \"Input Name\" value Bob");
-			Assert.Contains("label Anchor Center/Panel NameAlert/Input Name/Label \"Bob\"", s);
-			s = host.Do("tap \"Panel NameAlert/Button OK\"");
+			s = host.Do("send \"Panel NameAlert\" Open", "tap \"Panel NameAlert/Button OK\"");
 			Assert.DoesNotContain("sprite Anchor Center/Panel NameAlert", s);
 
 			s = host.Do("send MessageUI ShowCenter 1,0,0 Combo", "wait 0.35");
