@@ -29,7 +29,7 @@ public class SaveRewardTests
 	{
 		var run = new HostRun("GAME_LANGUAGE", "English");
 		string all = run.Run("wait 3\ntap Button Share\nwait 1\ntap Button Twitter\npause\nresume\nshow");
-		Assert.Contains("[Native] registerLocalNotification(0, Morph Road, Come back and play!, 86400)", all);
+		Assert.Contains("[Native] registerLocalNotification(0, Shape Game, Come back and play!, 86400)", all);
 		Assert.DoesNotContain("/reward/", all);
 		Assert.DoesNotContain("0001-01-01", SaveFile.Setting(run, "SNSPostDate"));
 
