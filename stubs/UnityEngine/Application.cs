@@ -81,7 +81,6 @@ namespace UnityEngine
 		// One line: type, message and the innermost frame that threw.
 		public static void LogException(Exception exception)
 		{
-			EngineHost.ExceptionCount++;
 			string where = exception.StackTrace?.Split('\n')[0].Trim();
 			Console.WriteLine("[Exception] " + exception.GetType().Name + ": " + exception.Message + (string.IsNullOrEmpty(where) ? "" : " " + where));
 		}

@@ -20,8 +20,6 @@ namespace UnityEngine
 		static int s_LoadDepth;
 		static bool s_Flushing, s_InFrame, s_Removed;
 
-		public static int ExceptionCount { get; internal set; }   // exceptions printed so far
-
 		// ---- host API ----
 
 		public static void RegisterScene(string name, Action build) => s_Scenes[name] = build;

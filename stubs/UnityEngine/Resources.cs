@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		public static string RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+		static readonly string s_Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		static readonly Dictionary<string, Object> s_Registered = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
@@ -34,7 +34,7 @@ namespace UnityEngine
 			}
 			string key = path + "|" + type.FullName;
 			if (s_Cache.TryGetValue(key, out var cached) && cached) return cached;
-			string file = Path.Combine(RootPath, path);
+			string file = Path.Combine(s_Root, path);
 			Object result = null;
 			if (type.IsAssignableFrom(typeof(AudioClip)) && File.Exists(file + ".wav"))
 				result = LoadWav(file + ".wav", Path.GetFileName(path));
