@@ -24,7 +24,7 @@ public class TitleTests
 	public void TitleFadesInWithExtremeAndHardButtonsOnceHardIsCleared()
 	{
 		var run = new HostRun();
-		SaveFile.Write(run, "{\"CustomSaveDataVersion\":\"SaveData_1\"}", "{\"ClearedGameModes\":[1,2]}");
+		SaveFile.Write(run, "{\"CustomSaveDataVersion\":\"SaveData_1\"}", "{\"ClearedGameModes\":[1,2],\"TutorialFinished\":true}");
 		using (var host = run.Start())
 		{
 			Assert.Matches(@"sprite GameUI/TitleUI/Container/Sprite Title title alpha 0\.\d+", host.Do("wait 0.5"));
@@ -34,6 +34,12 @@ public class TitleTests
 			Assert.Contains("button GameUI/TitleUI/Container/Controls/Button Extreme", screen);
 			Assert.DoesNotContain("Button Secret", screen);
 			Assert.DoesNotContain("(covered)", screen);
+
+			// After a game, the hidden morph buttons lie over Extreme but don't take its touch.
+			host.Do("tap Button Hard", "wait 5", "tap Button Pause", "tap Button Title", "wait 3");
+			screen = host.Do("tap Button Extreme", "wait 4");
+			Assert.DoesNotContain("is covered", screen);
+			Assert.Contains("game mode Extreme", screen);
 		}
 	}
 

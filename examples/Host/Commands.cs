@@ -33,7 +33,7 @@ class Commands
 				break;
 			case "tap":
 				var tapped = Find(string.Join(" ", rest));
-				if (tapped != null && !ScreenText.Visible(tapped)) Console.WriteLine("? not visible: " + PathOf(tapped));
+				if (tapped != null && !UICamera.Visible(tapped)) Console.WriteLine("? not visible: " + PathOf(tapped));
 				else if (tapped != null)
 				{
 					Covered(tapped);

@@ -43,7 +43,7 @@ static class ScreenText
 		// invisible blocker is left out).
 		var collider = t.GetComponent<BoxCollider>();
 		bool takesTouch = t.GetComponents<MonoBehaviour>().Any(b => new[] { "OnClick", "OnPress", "OnDrag" }.Any(m => b.GetType().GetMethod(m, Any) != null));
-		if (path != "" && Visible(t.gameObject) && (takesTouch || (collider != null && collider.enabled && t.GetComponent<UISprite>() != null)))
+		if (path != "" && UICamera.Visible(t.gameObject) && (takesTouch || (collider != null && collider.enabled && t.GetComponent<UISprite>() != null)))
 		{
 			Console.WriteLine("button " + path + (UICamera.Hit(t.gameObject) != t.gameObject ? " (covered)" : ""));
 		}
@@ -52,17 +52,6 @@ static class ScreenText
 			var child = t.GetChild(i);
 			if (child.gameObject.activeSelf) Widgets(child, path == "" ? child.name : path + "/" + child.name);
 		}
-	}
-
-	// Like NGUI's touch ray, which passes through widgets that are (nearly) transparent.
-	public static bool Visible(GameObject go)
-	{
-		for (var t = go.transform; t != null; t = t.parent)
-		{
-			var rect = t.GetComponent<UIRect>();
-			if (rect != null) return rect.finalAlpha > 0.001f;
-		}
-		return true;
 	}
 
 	static void Game()

@@ -49,7 +49,7 @@ public class UICamera : MonoBehaviour
         Notify(go, "OnPress", false);
     }
 
-    // Front-most: the UI camera with the greatest depth first, then the panel, then the collider's widget
+    // Front-most among the drawn ones: the UI camera with the greatest depth first, then the panel, then the collider's widget
     // with the greatest depth, then the one last in hierarchy order. Colliders of other UI roots are
     // compared on the screen.
     public static GameObject Hit(GameObject go)
@@ -66,7 +66,7 @@ public class UICamera : MonoBehaviour
             float pixels = Screen.height / (2f * camera.orthographicSize);
             foreach (var c in ui.transform.parent.GetComponentsInChildren<BoxCollider>())
             {
-                if (!c.enabled) continue;
+                if (!c.enabled || !Visible(c.gameObject)) continue;
                 var t = c.transform;
                 Vector3 center = camera.WorldToScreenPoint(t.TransformPoint(c.center));
                 Vector3 size = Vector3.Scale(c.size, t.lossyScale) * pixels;
@@ -84,6 +84,17 @@ public class UICamera : MonoBehaviour
             }
         }
         return best ?? go;
+    }
+
+    // The touch ray passes through widgets that are (nearly) transparent: the collider's own widget, or else the nearest rect above it.
+    public static bool Visible(GameObject go)
+    {
+        for (var t = go.transform; t != null; t = t.parent)
+        {
+            var rect = t.GetComponent<UIRect>();
+            if (rect != null) return rect.finalAlpha > 0.001f;
+        }
+        return true;
     }
 
     static Camera CameraOf(Transform t)
