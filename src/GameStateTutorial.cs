@@ -401,8 +401,7 @@ public class GameStateTutorial : GameStateBase
         var scale = GameRoot.Player.CurrentScale;
         foreach (var ans in gimmick.ShapeAnswers)
         {
-            // Answers are checked in order; the first answer that is either correct or has a
-            // different shape decides the result.
+            // Answers are checked in order; the first answer decides the result.
             if (ans.IsCorrect(playerShapeType, scale))
             {
                 return SupportState.None;
@@ -411,9 +410,13 @@ public class GameStateTutorial : GameStateBase
             {
                 return SupportState.Morph;
             }
+            else
+            {
+                // The shape matches but the scale does not: the pinch hint shows which way to go.
+                return scale > ans.scaleRange.max ? SupportState.PinchIn : SupportState.PinchOut;
+            }
         }
-        // Reached when the shape matches but the scale does not, or when there are no answers; no
-        // hint is given and the pinch handler alone re-decides.
+        // Reached only when there are no answers.
         return SupportState.None;
     }
 }

@@ -35,7 +35,13 @@ public class TutorialTests
 			Assert.Contains("scale 0.90", host.Do("pinch 25"));
 			Assert.Contains("scale 1.00", host.Do("pinch -25"));
 
-			host.Do("tap Morph/Button Cross", "wait 3");
+			// The right shape at a wrong size is held before the gimmick with the pinch hint; the answer's size passes it.
+			host.Do("pinch 50");
+			screen = host.Do("tap Morph/Button Cross", "wait 3");
+			Assert.Equal(z, Z(screen));
+			Assert.Contains("sprite GameUI/TutorialUI/Pinch/Pinch Left", screen);
+			Assert.DoesNotContain("play collide.wav", host.All);
+			Assert.Contains("[NativeSE] play through1.wav", host.Do("pinch -50", "wait 3"));
 			host.Do("tap Morph/Button Square", "wait 3");
 			screen = host.Do("tap Morph/Button Triangle", "wait 3");
 			Assert.Contains("[NativeSE] play through3.wav", screen);
