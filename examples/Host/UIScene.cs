@@ -107,7 +107,6 @@ static class UIScene
 		var panel = Panel<UIFortuneTelling>(center, name);
 		var go = panel.gameObject;
 		Set(panel, "m_BackgroundSprite", Sprite(go, "Sprite Background", "fortune_bg", width, height));
-		Label(go, "Label Fortune", "Today's fortune: great luck", 0, 200);
 		var close = Button(go, "Button Close", go, "OnPushClose", "button_totitle", 0, -600);
 		Set(panel, "m_ToTitleButton", close.GetComponent<UIButton>());
 	}
