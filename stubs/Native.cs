@@ -1,9 +1,8 @@
-// Stand-in for the phone's native bridge (not the real plug-in): keeps ads and Google+ state, prints each call, reports network and installed apps from Settings.
+// Stand-in for the phone's native bridge (not the real plug-in): keeps the Google+ state, prints each call, reports network and installed apps from Settings.
 using System;
 
 public static class Native
 {
-	public static bool AdsEnabled = true;
 	public static bool GooglePlusConnected = Settings.GooglePlusSignedIn;
 	public static bool QuitRequested;
 
@@ -21,7 +20,7 @@ public static class Native
 		Print("registerLocalNotification", id, title, message, delay);
 	}
 
-	public static void enableAds(bool enable) { Print("enableAds", enable); AdsEnabled = enable; }
+	public static void enableAds(bool enable) { Print("enableAds", enable); }
 
 	// Polled every frame while the Google+ panel is open, so it prints only when the answer changes.
 	static bool? s_LastGooglePlusAnswer;

@@ -1,4 +1,4 @@
-// Stand-in for the phone's environment (not a real device): what the phone and its servers would report, read once from environment variables, settable by code.
+// Stand-in for the phone's environment (not a real device): what the phone and its servers would report, read once from environment variables.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -247,7 +247,6 @@ static class UIScene
 		Sprite<UISlicedSprite>(go, "Sprite Window", "window", 800, 800);
 		var popup = Inactive(Sprite(go, "Popup Language", "popup_bg", 400, 80, 0, 100).gameObject);
 		Add<LanguageSelection>(popup);
-		popup.GetComponent<UIPopupList>().items.AddRange(new[] { "Japanese", "English" });
 		Collider(popup, 400, 80);
 		Add<UIButtonActivate>(Button(go, "Button Language", null, null, "button_language", 0, 250)).target = popup;
 		// A message would not reach the inactive how-to panel; the button's onClick calls it directly.
