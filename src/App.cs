@@ -6,8 +6,8 @@ using System;
 /// </summary>
 public static class App
 {
-    private static UIManager s_UI;
-    private static ApplicationManager s_State;
+    private static UIManager m_UI;
+    private static ApplicationManager m_State;
 
     public static GameControllerBase GameControl { get { return GameController.I; } }
 
@@ -19,19 +19,19 @@ public static class App
     {
         get
         {
-            if (s_UI == null)
+            if (m_UI == null)
             {
                 string displayMode = GameControl.LandscapeMode ? " Landscape" : " Portrait";
                 foreach (UIManager manager in UnityEngine.Object.FindObjectsOfType<UIManager>())
                 {
                     if (manager.name.Contains(displayMode))
                     {
-                        s_UI = manager;
+                        m_UI = manager;
                         break;
                     }
                 }
             }
-            return s_UI;
+            return m_UI;
         }
     }
 
@@ -39,11 +39,11 @@ public static class App
     {
         get
         {
-            if (s_State == null)
+            if (m_State == null)
             {
-                s_State = UnityEngine.Object.FindObjectOfType<ApplicationManager>();
+                m_State = UnityEngine.Object.FindObjectOfType<ApplicationManager>();
             }
-            return s_State;
+            return m_State;
         }
     }
 

@@ -7,11 +7,11 @@ using System.Text.Json;
 /// </summary>
 public static class SerializeHelper
 {
-    private static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true };
+    private static readonly JsonSerializerOptions m_Options = new JsonSerializerOptions { IncludeFields = true };
 
     public static void Serialize<T>(string key, T obj)
     {
-        PlayerPrefs.SetString(key, JsonSerializer.Serialize(obj, s_Options));
+        PlayerPrefs.SetString(key, JsonSerializer.Serialize(obj, m_Options));
     }
 
     /// <summary>
@@ -25,7 +25,7 @@ public static class SerializeHelper
         }
         try
         {
-            return JsonSerializer.Deserialize<T>(PlayerPrefs.GetString(key), s_Options);
+            return JsonSerializer.Deserialize<T>(PlayerPrefs.GetString(key), m_Options);
         }
         catch (Exception)
         {

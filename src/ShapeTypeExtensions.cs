@@ -5,17 +5,17 @@ using System;
 /// </summary>
 public static class ShapeTypeExtensions
 {
-    private static readonly ShapeType[] s_Values = (ShapeType[])Enum.GetValues(typeof(ShapeType));
+    private static readonly ShapeType[] m_Values = (ShapeType[])Enum.GetValues(typeof(ShapeType));
 
     public static ShapeType GetNext(this ShapeType type)
     {
-        int index = Array.IndexOf(s_Values, type);
-        return s_Values[(index + 1) % s_Values.Length];
+        int index = Array.IndexOf(m_Values, type);
+        return m_Values[(index + 1) % m_Values.Length];
     }
 
     public static ShapeType GetPrev(this ShapeType type)
     {
-        int index = Array.IndexOf(s_Values, type);
-        return s_Values[(index + s_Values.Length - 1) % s_Values.Length];
+        int index = Array.IndexOf(m_Values, type);
+        return m_Values[(index + m_Values.Length - 1) % m_Values.Length];
     }
 }

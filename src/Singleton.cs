@@ -5,18 +5,18 @@ using UnityEngine;
 /// </summary>
 public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 {
-    private static T s_Instance;
+    private static T m_Instance;
 
     public static T I
     {
         get
         {
             // A destroyed instance compares equal to null, so it is looked up again.
-            if (s_Instance == null)
+            if (m_Instance == null)
             {
-                s_Instance = FindObjectOfType<T>();
+                m_Instance = FindObjectOfType<T>();
             }
-            return s_Instance;
+            return m_Instance;
         }
     }
 
@@ -27,14 +27,14 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         if (I == null)
         {
-            s_Instance = new GameObject(typeof(T).Name).AddComponent<T>();
+            m_Instance = new GameObject(typeof(T).Name).AddComponent<T>();
         }
-        return s_Instance;
+        return m_Instance;
     }
 
     protected virtual void Awake()
     {
-        s_Instance = this as T;
+        m_Instance = this as T;
         Init();
     }
 

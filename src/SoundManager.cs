@@ -493,12 +493,18 @@ public class SoundManager : Singleton<SoundManager>
 	public void PauseAll( bool flg ){
 		if( !flg ){
 			foreach (string v in m_LastBGMName ){
-				if (string.IsNullOrEmpty(v)) continue;	// a layer that never played (null before StopAll)
+				// a layer that never played (null before StopAll)
+				if (string.IsNullOrEmpty(v)) {
+					continue;
+				}
 				FadeBGM(v, 0f, SOUND_KIND.BGM_00);
 			}
 		} else {
 			foreach (string v in m_LastBGMName){
-				if (string.IsNullOrEmpty(v)) continue;	// "" would make StopBGM clear the last name of BGM_00
+				// "" would make StopBGM clear the last name of BGM_00
+				if (string.IsNullOrEmpty(v)) {
+					continue;
+				}
 				StopBGM (v, 0f, SOUND_KIND.BGM_00); 
 			}
 		}
