@@ -7,15 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType
-    {
-        easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-        easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-        easeInCirc, easeOutCirc, easeInOutCirc, linear, spring,
-        easeInBounce, easeOutBounce, easeInOutBounce, easeInBack, easeOutBack, easeInOutBack,
-        easeInElastic, easeOutElastic, easeInOutElastic, punch
-    }
+    public enum EaseType { easeInExpo, easeOutExpo, linear, easeOutBack }
 
     public enum LoopType { none, loop, pingPong }
 
@@ -413,86 +405,15 @@ public class iTween : MonoBehaviour
 
     static float Ease(EaseType type, float start, float end, float v)
     {
-        const float pi = MathF.PI;
         const float s = 1.70158f;
         float d = end - start;
         switch (type)
         {
-            case EaseType.easeInQuad: return d * v * v + start;
-            case EaseType.easeOutQuad: return -d * v * (v - 2f) + start;
-            case EaseType.easeInOutQuad: v *= 2f; if (v < 1f) return d / 2f * v * v + start; v--; return -d / 2f * (v * (v - 2f) - 1f) + start;
-            case EaseType.easeInCubic: return d * v * v * v + start;
-            case EaseType.easeOutCubic: v--; return d * (v * v * v + 1f) + start;
-            case EaseType.easeInOutCubic: v *= 2f; if (v < 1f) return d / 2f * v * v * v + start; v -= 2f; return d / 2f * (v * v * v + 2f) + start;
-            case EaseType.easeInQuart: return d * v * v * v * v + start;
-            case EaseType.easeOutQuart: v--; return -d * (v * v * v * v - 1f) + start;
-            case EaseType.easeInOutQuart: v *= 2f; if (v < 1f) return d / 2f * v * v * v * v + start; v -= 2f; return -d / 2f * (v * v * v * v - 2f) + start;
-            case EaseType.easeInQuint: return d * v * v * v * v * v + start;
-            case EaseType.easeOutQuint: v--; return d * (v * v * v * v * v + 1f) + start;
-            case EaseType.easeInOutQuint: v *= 2f; if (v < 1f) return d / 2f * v * v * v * v * v + start; v -= 2f; return d / 2f * (v * v * v * v * v + 2f) + start;
-            case EaseType.easeInSine: return -d * MathF.Cos(v * (pi / 2f)) + d + start;
-            case EaseType.easeOutSine: return d * MathF.Sin(v * (pi / 2f)) + start;
-            case EaseType.easeInOutSine: return -d / 2f * (MathF.Cos(pi * v) - 1f) + start;
             case EaseType.easeInExpo: return d * MathF.Pow(2f, 10f * (v - 1f)) + start;
             case EaseType.easeOutExpo: return d * (-MathF.Pow(2f, -10f * v) + 1f) + start;
-            case EaseType.easeInOutExpo: v *= 2f; if (v < 1f) return d / 2f * MathF.Pow(2f, 10f * (v - 1f)) + start; v--; return d / 2f * (-MathF.Pow(2f, -10f * v) + 2f) + start;
-            case EaseType.easeInCirc: return -d * (MathF.Sqrt(1f - v * v) - 1f) + start;
-            case EaseType.easeOutCirc: v--; return d * MathF.Sqrt(1f - v * v) + start;
-            case EaseType.easeInOutCirc: v *= 2f; if (v < 1f) return -d / 2f * (MathF.Sqrt(1f - v * v) - 1f) + start; v -= 2f; return d / 2f * (MathF.Sqrt(1f - v * v) + 1f) + start;
-            case EaseType.spring:
-                v = Math.Clamp(v, 0f, 1f);
-                v = (MathF.Sin(v * pi * (0.2f + 2.5f * v * v * v)) * MathF.Pow(1f - v, 2.2f) + v) * (1f + 1.2f * (1f - v));
-                return start + d * v;
-            case EaseType.easeInBounce: return d - Bounce(0f, d, 1f - v) + start;
-            case EaseType.easeOutBounce: return Bounce(start, end, v);
-            case EaseType.easeInOutBounce:
-                if (v < 0.5f) return (d - Bounce(0f, d, 1f - v * 2f)) * 0.5f + start;
-                return Bounce(0f, d, v * 2f - 1f) * 0.5f + d * 0.5f + start;
-            case EaseType.easeInBack: return d * v * v * ((s + 1f) * v - s) + start;
             case EaseType.easeOutBack: v -= 1f; return d * (v * v * ((s + 1f) * v + s) + 1f) + start;
-            case EaseType.easeInOutBack:
-                v *= 2f;
-                float s2 = s * 1.525f;
-                if (v < 1f) return d / 2f * (v * v * ((s2 + 1f) * v - s2)) + start;
-                v -= 2f; return d / 2f * (v * v * ((s2 + 1f) * v + s2) + 2f) + start;
-            case EaseType.easeInElastic:
-            case EaseType.easeOutElastic:
-            case EaseType.easeInOutElastic:
-                return Elastic(type, start, d, v);
-            default: return start + d * v;  // linear; punch is not an easing curve
+            default: return start + d * v;  // linear
         }
-    }
-
-    static float Bounce(float start, float end, float v)
-    {
-        float d = end - start;
-        if (v < 1f / 2.75f) return d * (7.5625f * v * v) + start;
-        if (v < 2f / 2.75f) { v -= 1.5f / 2.75f; return d * (7.5625f * v * v + 0.75f) + start; }
-        if (v < 2.5f / 2.75f) { v -= 2.25f / 2.75f; return d * (7.5625f * v * v + 0.9375f) + start; }
-        v -= 2.625f / 2.75f; return d * (7.5625f * v * v + 0.984375f) + start;
-    }
-
-    static float Elastic(EaseType type, float start, float d, float v)
-    {
-        const float p = 0.3f;
-        const float s = p / 4f;
-        const float w = 2f * MathF.PI / p;
-        if (v == 0f) return start;
-        if (type == EaseType.easeInElastic)
-        {
-            if (v == 1f) return start + d;
-            v -= 1f; return -(d * MathF.Pow(2f, 10f * v) * MathF.Sin((v - s) * w)) + start;
-        }
-        if (type == EaseType.easeOutElastic)
-        {
-            if (v == 1f) return start + d;
-            return d * MathF.Pow(2f, -10f * v) * MathF.Sin((v - s) * w) + d + start;
-        }
-        v *= 2f;
-        if (v == 2f) return start + d;
-        v -= 1f;
-        if (v < 0f) return -0.5f * (d * MathF.Pow(2f, 10f * v) * MathF.Sin((v - s) * w)) + start;
-        return d * MathF.Pow(2f, -10f * v) * MathF.Sin((v - s) * w) * 0.5f + d + start;
     }
     #endregion
 }
