@@ -9,7 +9,7 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType { easeInExpo, easeOutExpo, linear, easeOutBack }
 
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none, pingPong }
 
     enum Kind { Value, Move, Scale, Rotate, Color }
 
@@ -248,8 +248,7 @@ public class iTween : MonoBehaviour
 
     void TweenLoop()
     {
-        if (m_Loop == LoopType.loop) { m_Percentage = 0f; Apply(); }
-        else m_Reverse = !m_Reverse;
+        m_Reverse = !m_Reverse;
         m_RunningTime = 0f;
         m_Restarting = true;
         m_Waited = 0f;
