@@ -20,7 +20,6 @@ public class iTween : MonoBehaviour
     LoopType m_Loop;
     bool m_Local, m_Unscaled, m_Running, m_Seen, m_Reverse, m_Restarting, m_Disposed;
     float[] m_From, m_To, m_Current = new float[4];
-    Type m_ValueType;
 
     #region API
     public static Hashtable Hash(params object[] args)
@@ -282,7 +281,6 @@ public class iTween : MonoBehaviour
         switch (m_Kind)
         {
             case Kind.Value:
-                m_ValueType = m_Args["from"].GetType();
                 m_From = ToArray(m_Args["from"]);
                 m_To = ToArray(m_Args["to"]);
                 break;
@@ -324,20 +322,11 @@ public class iTween : MonoBehaviour
         }
     }
 
-    object CurrentValue()
-    {
-        var c = m_Current;
-        if (m_ValueType == typeof(Vector2)) return new Vector2(c[0], c[1]);
-        if (m_ValueType == typeof(Vector3)) return new Vector3(c[0], c[1], c[2]);
-        if (m_ValueType == typeof(Color)) return new Color(c[0], c[1], c[2], c[3]);
-        return c[0];
-    }
-
     void Callback(string key)
     {
         var callback = m_Args[key];
         if (callback == null) return;
-        var param = m_Kind == Kind.Value && key == "onupdate" ? CurrentValue() : m_Args[key + "params"];
+        var param = m_Kind == Kind.Value && key == "onupdate" ? m_Current[0] : m_Args[key + "params"];
         switch (callback)
         {
             case string method:
@@ -369,7 +358,6 @@ public class iTween : MonoBehaviour
     {
         switch (v)
         {
-            case Vector2 v2: return new[] { v2.x, v2.y, 0f, 0f };
             case Vector3 v3: return new[] { v3.x, v3.y, v3.z, 0f };
             case Color c: return new[] { c.r, c.g, c.b, c.a };
             default: return new[] { Convert.ToSingle(v), 0f, 0f, 0f };
