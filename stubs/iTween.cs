@@ -1,8 +1,6 @@
 // Stand-in for the iTween tweening library (not the real library): each tween is an iTween component on its target, advanced in its own Update.
 using System;
 using System.Collections;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -336,11 +334,6 @@ public class iTween : MonoBehaviour
                 break;
             case Action action: action(); break;
             case Action<float> f: f((float)param); break;
-            case Action<object> o: o(param); break;
-            case Delegate d:
-                try { d.DynamicInvoke(d.Method.GetParameters().Length == 0 ? null : new[] { param }); }
-                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-                break;
         }
     }
 
