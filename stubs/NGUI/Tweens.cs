@@ -1,20 +1,14 @@
 // Stand-in for the NGUI toolkit's tweens (not the real library): UITweener advances its factor in Update and disables itself when a Once tween ends.
-using System;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-    public enum Style { Once, Loop, PingPong }
+    public enum Style { Once, Loop }
 
-    public Method method = Method.Linear;
     public Style style = Style.Once;
     public bool ignoreTimeScale = true;
-    public float delay = 0f;
     public float duration = 1f;
 
-    bool mStarted;
-    float mWaited;
     float mDuration;
     float mAmountPerDelta = 1000f;
     float mFactor;
@@ -40,19 +34,10 @@ public abstract class UITweener : MonoBehaviour
     protected void Update()
     {
         float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        if (!mStarted) { mStarted = true; mWaited = 0f; }
-        else if (mWaited < delay) mWaited += delta;
-        if (mWaited < delay) return;
-
         mFactor += amountPerDelta * delta;
         if (style == Style.Loop)
         {
             if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f) { mFactor = 1f - (mFactor - Mathf.Floor(mFactor)); mAmountPerDelta = -mAmountPerDelta; }
-            else if (mFactor < 0f) { mFactor = -mFactor; mFactor -= Mathf.Floor(mFactor); mAmountPerDelta = -mAmountPerDelta; }
         }
 
         if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
@@ -66,12 +51,7 @@ public abstract class UITweener : MonoBehaviour
 
     public void Sample(float factor, bool isFinished)
     {
-        float val = Mathf.Clamp01(factor);
-        const float pi = (float)Math.PI;
-        if (method == Method.EaseIn) val = 1f - (float)Math.Sin(0.5f * pi * (1f - val));
-        else if (method == Method.EaseOut) val = (float)Math.Sin(0.5f * pi * val);
-        else if (method == Method.EaseInOut) val = val - (float)Math.Sin(val * pi * 2f) / (pi * 2f);
-        OnUpdate(val, isFinished);
+        OnUpdate(Mathf.Clamp01(factor), isFinished);
     }
 
     public void Play(bool forward)
@@ -87,7 +67,6 @@ public abstract class UITweener : MonoBehaviour
 
     public void ResetToBeginning()
     {
-        mStarted = false;
         mFactor = amountPerDelta < 0f ? 1f : 0f;
         Sample(mFactor, false);
     }
