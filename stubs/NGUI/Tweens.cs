@@ -6,7 +6,6 @@ public abstract class UITweener : MonoBehaviour
     public enum Style { Once, Loop }
 
     public Style style = Style.Once;
-    public bool ignoreTimeScale = true;
     public float duration = 1f;
 
     float mDuration;
@@ -33,8 +32,7 @@ public abstract class UITweener : MonoBehaviour
 
     protected void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        mFactor += amountPerDelta * delta;
+        mFactor += amountPerDelta * Time.unscaledDeltaTime;  // NGUI tweens ignore the time scale by default
         if (style == Style.Loop)
         {
             if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
