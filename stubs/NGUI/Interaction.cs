@@ -57,25 +57,12 @@ public class UIButton : MonoBehaviour
 
 public class UIButtonMessage : MonoBehaviour
 {
-    public enum Trigger { OnClick, OnPress, OnRelease }
-
     public GameObject target;
     public string functionName;
-    public Trigger trigger = Trigger.OnClick;
 
     void OnClick()
     {
-        if (enabled && trigger == Trigger.OnClick) Send();
-    }
-
-    void OnPress(bool isPressed)
-    {
-        if (enabled && trigger == (isPressed ? Trigger.OnPress : Trigger.OnRelease)) Send();
-    }
-
-    void Send()
-    {
-        if (string.IsNullOrEmpty(functionName)) return;
+        if (!enabled || string.IsNullOrEmpty(functionName)) return;
         if (target == null) target = gameObject;
         target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
     }
