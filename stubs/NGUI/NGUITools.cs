@@ -25,11 +25,6 @@ public static class NGUITools
         return go != null && go.activeInHierarchy;
     }
 
-    public static bool GetActive(Behaviour mb)
-    {
-        return mb != null && mb.enabled && mb.gameObject.activeInHierarchy;
-    }
-
     // Instantiates the prefab (or makes an empty object) under parent with an identity local pose.
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
