@@ -8,11 +8,9 @@ public abstract class UIRect : MonoBehaviour
     [Serializable]
     public class AnchorPoint
     {
-        public Transform target;
         public float relative;
         public int absolute;
 
-        public AnchorPoint() { }
         public AnchorPoint(float relative) { this.relative = relative; }
 
         public void Set(float relative, float absolute)
@@ -64,8 +62,8 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Type { Simple, Sliced, Tiled, Filled }
+    public enum Flip { Nothing, Horizontally }
 
     [SerializeField] protected UIAtlas mAtlas;
     [SerializeField] protected string mSpriteName;
