@@ -13,7 +13,6 @@ public class EventDelegate
     [SerializeField] string mMethodName;
     Callback mCallback;
 
-    public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
     public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
