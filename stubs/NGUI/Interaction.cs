@@ -72,7 +72,6 @@ public class UIGrid : MonoBehaviour
     public enum Arrangement { Horizontal, Vertical }
 
     public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine = 0;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
 
@@ -81,10 +80,10 @@ public class UIGrid : MonoBehaviour
         Reposition();
     }
 
-    // Places the active children in child order, row by row (or column by column), keeping their z.
+    // Places the active children in child order in one row (or column), keeping their z.
     public void Reposition()
     {
-        int x = 0, y = 0;
+        int x = 0;
         var t = transform;
         for (int i = 0; i < t.childCount; ++i)
         {
@@ -92,9 +91,9 @@ public class UIGrid : MonoBehaviour
             if (!child.gameObject.activeSelf) continue;
             float z = child.localPosition.z;
             child.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, 0f - cellHeight * y, z)
-                : new Vector3(cellWidth * y, 0f - cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
+                ? new Vector3(cellWidth * x, 0f, z)
+                : new Vector3(0f, 0f - cellHeight * x, z);
+            ++x;
         }
     }
 }
