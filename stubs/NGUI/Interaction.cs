@@ -137,14 +137,14 @@ public class UIPopupList : MonoBehaviour
 // NGUI springs a dragged panel back into place: switched on, it eases its object back to where it rested.
 public class SpringPanel : MonoBehaviour
 {
-    public float strength = 8f;
+    const float Strength = 8f;
     Vector3 m_Target;
 
     void Awake() { m_Target = transform.localPosition; }
 
     void Update()
     {
-        transform.localPosition = Vector3.Lerp(transform.localPosition, m_Target, Mathf.Clamp01(strength * Time.deltaTime));
+        transform.localPosition = Vector3.Lerp(transform.localPosition, m_Target, Mathf.Clamp01(Strength * Time.deltaTime));
         if ((transform.localPosition - m_Target).magnitude < 0.5f)
         {
             transform.localPosition = m_Target;
