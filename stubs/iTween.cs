@@ -155,7 +155,6 @@ public class iTween : MonoBehaviour
         var v = args[key];
         if (v == null) return fallback;
         if (v is T t) return t;
-        if (typeof(T).IsEnum) return v is string s ? (T)Enum.Parse(typeof(T), s, true) : (T)Enum.ToObject(typeof(T), Convert.ToInt32(v));
         return (T)Convert.ChangeType(v, typeof(T));
     }
 
