@@ -323,16 +323,14 @@ public class iTween : MonoBehaviour
     {
         var callback = m_Args[key];
         if (callback == null) return;
-        var param = m_Kind == Kind.Value && key == "onupdate" ? m_Current[0] : m_Args[key + "params"];
         switch (callback)
         {
             case string method:
                 var target = m_Args[key + "target"] as GameObject ?? gameObject;
-                if (param == null) target.SendMessage(method, SendMessageOptions.DontRequireReceiver);
-                else target.SendMessage(method, param, SendMessageOptions.DontRequireReceiver);
+                target.SendMessage(method, SendMessageOptions.DontRequireReceiver);
                 break;
             case Action action: action(); break;
-            case Action<float> f: f((float)param); break;
+            case Action<float> f: f(m_Current[0]); break;  // a value tween's onupdate
         }
     }
 
