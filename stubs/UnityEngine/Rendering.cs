@@ -15,11 +15,8 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		[SerializeField] Material[] m_Materials = new Material[1];
-		[SerializeField] bool m_Enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-
-		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 
 		public Material sharedMaterial
 		{
@@ -27,19 +24,11 @@ namespace UnityEngine
 			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
 		}
 
-		public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])value.Clone(); }
-
 		// Like Unity: the first access replaces the shared material with this renderer's own copy.
 		public Material material
 		{
 			get { if (m_Materials.Length == 0) m_Materials = new Material[1]; return Own(0); }
 			set => sharedMaterial = value;
-		}
-
-		public Material[] materials
-		{
-			get { for (int i = 0; i < m_Materials.Length; i++) Own(i); return sharedMaterials; }
-			set => sharedMaterials = value;
 		}
 
 		Material Own(int i)
@@ -58,17 +47,10 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		bool m_Playing;
-
-		public bool isPlaying => m_Playing && gameObject.activeInHierarchy;
-
 		public void Play()
 		{
-			m_Playing = true;
 			Console.WriteLine("[Particle] " + name + " play");
 		}
-
-		public void Stop() => m_Playing = false;
 	}
 
 	public class Light : Behaviour
@@ -79,7 +61,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
