@@ -22,8 +22,6 @@ namespace UnityEngine
 
 		public void CallStatic(string methodName, params object[] args) => Invoke(methodName, args);
 		public T CallStatic<T>(string methodName, params object[] args) => Convert<T>(Invoke(methodName, args));
-		public void Call(string methodName, params object[] args) => Invoke(methodName, args);
-		public T Call<T>(string methodName, params object[] args) => Convert<T>(Invoke(methodName, args));
 
 		object Invoke(string methodName, object[] args)
 		{

@@ -23,8 +23,6 @@ namespace UnityEngine
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
 			new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
-		public int length => keys.Length;
-
 		// Piecewise linear between the keys, clamped to the first and last key.
 		public float Evaluate(float t)
 		{
@@ -112,8 +110,6 @@ namespace UnityEngine
 			m_Playing.time = 0f;
 			return true;
 		}
-
-		public void Stop() => m_Playing = null;
 
 		void Update()
 		{

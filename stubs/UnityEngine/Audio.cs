@@ -44,8 +44,6 @@ namespace UnityEngine
 			Print("play", clip.name, loop ? " loop" : "");
 		}
 
-		public void PlayOneShot(AudioClip oneShot) => PlayOneShot(oneShot, 1f);
-
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
 			if (oneShot == null) return;
