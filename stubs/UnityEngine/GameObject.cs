@@ -108,26 +108,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) => EngineHost.SendMessage(this, methodName, null, false, options);
 
 		// Legacy shortcuts (Unity 4).
-		public Renderer renderer => GetComponent<Renderer>();
 		public Camera camera => GetComponent<Camera>();
 		public Animation animation => GetComponent<Animation>();
-		public Collider collider => GetComponent<Collider>();
-
-		// Active scene object by name, or by path from a root ("a/b").
-		public static GameObject Find(string name)
-		{
-			int slash = name.IndexOf('/');
-			foreach (var go in EngineHost.s_Objects)
-			{
-				if (!go.m_ActiveInHierarchy) continue;
-				if (slash < 0) { if (go.name == name) return go; continue; }
-				string path = name.TrimStart('/');
-				int s = path.IndexOf('/');
-				if (go.m_Transform.m_Parent != null || go.name != (s < 0 ? path : path.Substring(0, s))) continue;
-				var t = s < 0 ? go.m_Transform : go.m_Transform.Find(path.Substring(s + 1));
-				if (t != null && t.m_GameObject.m_ActiveInHierarchy) return t.m_GameObject;
-			}
-			return null;
-		}
 	}
 }
