@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject.m_Transform;
-		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
 		internal override string GetName() => m_GameObject.name;
 		internal override void SetName(string value) => m_GameObject.name = value;
@@ -30,15 +29,10 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 
 		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
 
 		// Legacy shortcuts (Unity 4).
 		public Renderer renderer => GetComponent<Renderer>();
-		public Camera camera => GetComponent<Camera>();
-		public Animation animation => GetComponent<Animation>();
-		public Collider collider => GetComponent<Collider>();
 	}
 
 	public class Behaviour : Component
@@ -66,35 +60,13 @@ namespace UnityEngine
 		internal List<Coroutine> m_Coroutines;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			if (m_Coroutines == null) return;
-			foreach (var co in m_Coroutines.ToArray()) if (co.m_Root == routine) EngineHost.StopCoroutine(co);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.m_Owner == this) EngineHost.StopCoroutine(routine);
-		}
-
-		public void StopAllCoroutines() => EngineHost.StopAllCoroutines(this);
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-		public static ScriptableObject CreateInstance(Type type)
-		{
-			var so = CreateRaw(type);
-			so.Loaded();
-			return so;
-		}
-
 		internal static ScriptableObject CreateRaw(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
 
-		// Awake and OnEnable once the fields are set (after CreateInstance, or after Resources filled it).
+		// Awake and OnEnable once the fields are set (after Instantiate copied them, or after Resources filled them).
 		internal void Loaded()
 		{
 			var info = EngineHost.Info(GetType());
