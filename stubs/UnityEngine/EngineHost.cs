@@ -342,45 +342,24 @@ namespace UnityEngine
 			foreach (var c in go.m_Components) if (c is MonoBehaviour mb) StopAllCoroutines(mb);
 		}
 
-		// Runs the coroutine until its next yield: null (next frame), WaitForSeconds (game time), WWW (next frame, done),
-		// Coroutine (until it ends), IEnumerator (run as a nested routine).
+		// Runs the coroutine until its next yield: null (next frame), WaitForSeconds (game time), WWW (next frame, done).
 		static void Step(Coroutine co)
 		{
 			co.m_Wait = null;
 			co.m_LastFrame = Time.frameCount;
-			while (!co.m_Done)
+			bool moved;
+			try { moved = co.m_Routine.MoveNext(); }
+			catch (Exception e)
 			{
-				var top = co.m_Stack.Peek();
-				bool moved;
-				try { moved = top.MoveNext(); }
-				catch (Exception e)
-				{
-					Debug.LogException(e);
-					Finish(co);
-					return;
-				}
-				if (co.m_Done) return;
-				if (!moved)
-				{
-					co.m_Stack.Pop();
-					if (co.m_Stack.Count == 0) { Finish(co); return; }
-					continue;
-				}
-				object y = top.Current;
-				if (y is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
-				if (y is Coroutine other && other.m_Done) continue;
-				if (y is WaitForSeconds w) co.m_Until = Time.time + w.m_Seconds;
-				co.m_Wait = y;
+				Debug.LogException(e);
+				StopCoroutine(co);
 				return;
 			}
-		}
-
-		// Routines waiting on this one go on at once.
-		static void Finish(Coroutine co)
-		{
-			StopCoroutine(co);
-			foreach (var w in s_Coroutines.ToArray())
-				if (!w.m_Done && w.m_Wait == co) Step(w);
+			if (co.m_Done) return;
+			if (!moved) { StopCoroutine(co); return; }
+			object y = co.m_Routine.Current;
+			if (y is WaitForSeconds w) co.m_Until = Time.time + w.m_Seconds;
+			co.m_Wait = y;
 		}
 
 		static bool Ready(Coroutine co)
@@ -390,7 +369,6 @@ namespace UnityEngine
 			{
 				case WaitForSeconds _: return Time.time >= co.m_Until;
 				case WWW www: www.WaitDone(); return true;
-				case Coroutine other: return other.m_Done;
 				default: return true;
 			}
 		}
@@ -553,7 +531,7 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_Owner;
-		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+		internal readonly IEnumerator m_Routine;
 		internal object m_Wait;
 		internal float m_Until;
 		internal int m_LastFrame;
@@ -562,7 +540,7 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			m_Owner = owner;
-			m_Stack.Push(routine);
+			m_Routine = routine;
 		}
 	}
 }
