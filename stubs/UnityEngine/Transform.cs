@@ -15,36 +15,35 @@ namespace UnityEngine
 
 		internal Transform() { }
 
-		public Transform parent { get => m_Parent; set => SetParent(value, true); }
-		public int childCount => m_Children.Count;
-		public Transform GetChild(int index) => m_Children[index];
-
-		public void SetParent(Transform parent) => SetParent(parent, true);
-
-		public void SetParent(Transform parent, bool worldPositionStays)
+		// The world position, rotation and scale stay as they were.
+		public Transform parent
 		{
-			if (parent == m_Parent) return;
-			for (var p = parent; p != null; p = p.m_Parent)
-				if (p == this) { Debug.LogError("Cannot make " + name + " a child of itself or of its own child."); return; }
-			Vector3 wp = position, ws = lossyScale;
-			Quaternion wr = rotation;
-			m_Parent?.m_Children.Remove(this);
-			m_Parent = parent;
-			parent?.m_Children.Add(this);
-			if (worldPositionStays)
+			get => m_Parent;
+			set
 			{
+				if (value == m_Parent) return;
+				for (var p = value; p != null; p = p.m_Parent)
+					if (p == this) { Debug.LogError("Cannot make " + name + " a child of itself or of its own child."); return; }
+				Vector3 wp = position, ws = lossyScale;
+				Quaternion wr = rotation;
+				m_Parent?.m_Children.Remove(this);
+				m_Parent = value;
+				value?.m_Children.Add(this);
 				position = wp;
 				rotation = wr;
 				Vector3 f = ParentFactors();
 				m_LocalScale = new Vector3(f.x != 0f ? ws.x / f.x : m_LocalScale.x, f.y != 0f ? ws.y / f.y : m_LocalScale.y, f.z != 0f ? ws.z / f.z : m_LocalScale.z);
+				EngineHost.ParentChanged(this);
 			}
-			EngineHost.ParentChanged(this);
 		}
+
+		public int childCount => m_Children.Count;
+		public Transform GetChild(int index) => m_Children[index];
 
 		public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 		public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
 		public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-		public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
+		public Vector3 localEulerAngles => m_LocalRotation.eulerAngles;
 
 		public Vector3 position
 		{
@@ -58,7 +57,7 @@ namespace UnityEngine
 			set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 
 		// Along each of the object's own axes, so a rotated child of a non-uniformly scaled parent gets
 		// the parent's scale along the direction that axis really points.
@@ -89,8 +88,7 @@ namespace UnityEngine
 		}
 
 		// About the object's own axes.
-		public void Rotate(Vector3 eulerAngles) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles);
-		public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
+		public void Rotate(float xAngle, float yAngle, float zAngle) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 
 		// Child by name or by path ("a/b"), inactive children included.
 		public Transform Find(string name)
