@@ -9,9 +9,9 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, string> s_Strings = new Dictionary<string, string>();
+		static Dictionary<string, string> s_Strings;
 		static string s_File;
-		static bool s_Dirty, s_Hooked;
+		static bool s_Dirty;
 
 		class Data
 		{
@@ -25,28 +25,22 @@ namespace UnityEngine
 			NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals,
 		};
 
-		// (Re)loads when first used or when Settings.SaveFolder has changed.
+		// Loads when first used (Settings.SaveFolder is read once and never changes).
 		static void Ensure()
 		{
-			string file = Path.Combine(Settings.SaveFolder, "playerprefs.json");
-			if (file == s_File) return;
-			s_File = file;
-			s_Dirty = false;
+			if (s_File != null) return;
+			s_File = Path.Combine(Settings.SaveFolder, "playerprefs.json");
 			Data d = null;
-			if (File.Exists(file))
-				try { d = JsonSerializer.Deserialize<Data>(File.ReadAllText(file), s_Json); }
-				catch (Exception e) { Debug.LogWarning("PlayerPrefs: unreadable " + file + ": " + e.Message); }
+			if (File.Exists(s_File))
+				try { d = JsonSerializer.Deserialize<Data>(File.ReadAllText(s_File), s_Json); }
+				catch (Exception e) { Debug.LogWarning("PlayerPrefs: unreadable " + s_File + ": " + e.Message); }
 			s_Strings = d?.strings ?? new Dictionary<string, string>();
-			if (!s_Hooked)
-			{
-				s_Hooked = true;
-				AppDomain.CurrentDomain.ProcessExit += (_, _) => { if (s_Dirty) Save(); };
-			}
+			AppDomain.CurrentDomain.ProcessExit += (_, _) => { if (s_Dirty) Save(); };
 		}
 
 		public static void SetString(string key, string value) { Ensure(); s_Strings[key] = value; s_Dirty = true; }
 
-		public static string GetString(string key, string defaultValue = "") { Ensure(); return s_Strings.TryGetValue(key, out var v) ? v : defaultValue; }
+		public static string GetString(string key) { Ensure(); return s_Strings.TryGetValue(key, out var v) ? v : ""; }
 
 		public static bool HasKey(string key) { Ensure(); return s_Strings.ContainsKey(key); }
 
