@@ -37,7 +37,6 @@ namespace UnityEngine
 	{
 		static double s_Time;
 
-		public static float timeScale = 1f;
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time => (float)s_Time;
@@ -47,7 +46,7 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = dt;
-			deltaTime = dt * timeScale;
+			deltaTime = dt;
 			s_Time += deltaTime;
 		}
 	}
