@@ -40,8 +40,8 @@ namespace UnityEngine
 				result = LoadWav(file + ".wav", Path.GetFileName(path));
 			else if (type != typeof(Object) && !typeof(GameObject).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && File.Exists(file + ".json"))
 			{
-				using var doc = JsonDocument.Parse(File.ReadAllText(file + ".json"), new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
-				result = (Object)FromJson(doc.RootElement, type, 0);
+				using var doc = JsonDocument.Parse(File.ReadAllText(file + ".json"));
+				result = (Object)FromJson(doc.RootElement, type);
 				if (result != null && string.IsNullOrEmpty(result.name)) result.name = Path.GetFileName(path);
 			}
 			if (result != null) s_Cache[key] = result;
@@ -67,25 +67,18 @@ namespace UnityEngine
 		}
 
 		// A JSON value as the given field type; objects become new instances whose serialized fields are filled by name.
-		static object FromJson(JsonElement e, Type t, int depth)
+		static object FromJson(JsonElement e, Type t)
 		{
-			if (e.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
-			if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
-			if (t == typeof(bool)) return e.ValueKind == JsonValueKind.True || (e.ValueKind == JsonValueKind.Number && e.GetDouble() != 0) || (e.ValueKind == JsonValueKind.String && bool.TryParse(e.GetString(), out var sb) && sb);
-			if (t.IsEnum)
-				return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString(), true) : Enum.ToObject(t, e.GetInt64());
-			if (t.IsPrimitive || t == typeof(decimal))
-			{
-				double d = e.ValueKind == JsonValueKind.String ? double.Parse(e.GetString(), CultureInfo.InvariantCulture) : e.GetDouble();
-				if (t == typeof(float) || t == typeof(double) || t == typeof(decimal)) return Convert.ChangeType(d, t, CultureInfo.InvariantCulture);
-				return Convert.ChangeType(Math.Round(d, MidpointRounding.AwayFromZero), t, CultureInfo.InvariantCulture);
-			}
+			if (t == typeof(string)) return e.GetString();
+			if (t == typeof(bool)) return e.GetBoolean();
+			if (t.IsEnum) return Enum.Parse(t, e.GetString());
+			if (t.IsPrimitive) return Convert.ChangeType(e.GetDouble(), t, CultureInfo.InvariantCulture);
 			if (typeof(Object).IsAssignableFrom(t))
 			{
 				if (e.ValueKind == JsonValueKind.String) return Load(e.GetString(), t);
 				if (e.ValueKind != JsonValueKind.Object || typeof(GameObject).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t) || t.IsAbstract) return Warn(t.Name + " cannot be made from JSON");
 				var obj = typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateRaw(t) : (Object)Activator.CreateInstance(t, true);
-				Fill(obj, e, depth);
+				Fill(obj, e);
 				(obj as ScriptableObject)?.Loaded();
 				return obj;
 			}
@@ -93,7 +86,7 @@ namespace UnityEngine
 			{
 				Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
 				var items = new List<object>();
-				if (e.ValueKind == JsonValueKind.Array) foreach (var item in e.EnumerateArray()) items.Add(FromJson(item, et, depth + 1));
+				if (e.ValueKind == JsonValueKind.Array) foreach (var item in e.EnumerateArray()) items.Add(FromJson(item, et));
 				if (t.IsArray)
 				{
 					var arr = Array.CreateInstance(et, items.Count);
@@ -104,19 +97,19 @@ namespace UnityEngine
 				foreach (var item in items) list.Add(item);
 				return list;
 			}
-			if (e.ValueKind != JsonValueKind.Object || depth > 10) return Warn("cannot read " + e.ValueKind + " as " + t.Name);
-			object target = t == typeof(Color) ? new Color(0f, 0f, 0f, 1f) : Activator.CreateInstance(t, true);
-			Fill(target, e, depth);
+			if (e.ValueKind != JsonValueKind.Object) return Warn("cannot read " + e.ValueKind + " as " + t.Name);
+			object target = Activator.CreateInstance(t, true);
+			Fill(target, e);
 			return target;
 		}
 
-		static void Fill(object target, JsonElement e, int depth)
+		static void Fill(object target, JsonElement e)
 		{
 			var info = EngineHost.Info(target.GetType());
 			foreach (var p in e.EnumerateObject())
 			{
 				if (target is Object o && p.Name == "name") { o.name = p.Value.GetString(); continue; }
-				if (info.FieldByName.TryGetValue(p.Name, out var f)) f.SetValue(target, FromJson(p.Value, f.FieldType, depth + 1));
+				if (info.FieldByName.TryGetValue(p.Name, out var f)) f.SetValue(target, FromJson(p.Value, f.FieldType));
 				else Warn(target.GetType().Name + " has no serialized field '" + p.Name + "'");
 			}
 		}
