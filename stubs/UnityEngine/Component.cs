@@ -25,8 +25,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
+		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
 
 		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);

@@ -70,25 +70,25 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		public T GetComponentInChildren<T>()
 		{
-			var all = GetComponentsInChildren<T>(includeInactive);
+			var all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default;
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			var list = new List<T>();
-			Collect(m_Transform, includeInactive, c => { if (c is T t) list.Add(t); });
+			Collect(m_Transform, c => { if (c is T t) list.Add(t); });
 			return list.ToArray();
 		}
 
-		static void Collect(Transform t, bool includeInactive, Action<Component> add)
+		static void Collect(Transform t, Action<Component> add)
 		{
 			var go = t.m_GameObject;
-			if (!includeInactive && !go.ActiveForSearch) return;
+			if (!go.ActiveForSearch) return;
 			foreach (var c in go.m_Components) if (!c.m_Destroyed) add(c);
-			foreach (var child in t.m_Children) Collect(child, includeInactive, add);
+			foreach (var child in t.m_Children) Collect(child, add);
 		}
 
 		// Prefab templates are never active in the scene; searching them follows their own active flags.

@@ -16,11 +16,8 @@ namespace UnityEngine
 		volatile bool m_Done;
 		Task m_Request;
 
-		public string url { get; }
-
 		public WWW(string url)
 		{
-			this.url = url;
 			if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 			{
 				m_Request = Task.Run(async () =>
