@@ -44,28 +44,24 @@ namespace UnityEngine
 		// Happens at the end of the frame.
 		public static void Destroy(Object obj) => EngineHost.QueueDestroy(obj);
 
-		public static Object FindObjectOfType(Type type)
+		public static T FindObjectOfType<T>() where T : Object
 		{
 			foreach (var go in EngineHost.s_Objects)
 				if (go.m_ActiveInHierarchy)
 					foreach (var c in go.m_Components)
-						if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
+						if (c is T t && !c.m_Destroyed) return t;
 			return null;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-		public static Object[] FindObjectsOfType(Type type)
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			var list = new List<Object>();
+			var list = new List<T>();
 			foreach (var go in EngineHost.s_Objects)
 				if (go.m_ActiveInHierarchy)
 					foreach (var c in go.m_Components)
-						if (type.IsInstanceOfType(c) && !c.m_Destroyed) list.Add(c);
+						if (c is T t && !c.m_Destroyed) list.Add(t);
 			return list.ToArray();
 		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
 
 		internal void NewInstanceID() => m_InstanceID = ++s_NextId;
 		internal Object ShallowCopy() => (Object)MemberwiseClone();
