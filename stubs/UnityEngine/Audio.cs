@@ -19,7 +19,7 @@ namespace UnityEngine
 
 		bool m_Playing, m_Paused;
 		float m_OneShotLeft;
-		AudioClip m_Started;
+		AudioClip m_StartedClip;
 		string m_LastName;
 
 		public float time { get; set; }
@@ -31,7 +31,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip == null) return;
-			if (m_Paused && m_Playing && m_Started == clip)
+			if (m_Paused && m_Playing && m_StartedClip == clip)
 			{
 				UnPause();
 				return;
@@ -39,7 +39,7 @@ namespace UnityEngine
 			m_Paused = false;
 			m_Playing = true;
 			time = 0f;
-			m_Started = clip;
+			m_StartedClip = clip;
 			m_LastName = clip.name;
 			Print("play", clip.name, loop ? " loop" : "");
 		}

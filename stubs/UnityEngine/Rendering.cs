@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's rendering parts (not the real engine): Renderer, Material, ParticleSystem, Light and Camera keep their state; Camera does the viewport/world maths.
+// Stand-in for the Unity engine's rendering parts (not the real engine): Renderer, Material, Light and Camera keep their state, ParticleSystem prints when played; Camera does the viewport/world maths.
 using System;
 
 namespace UnityEngine
