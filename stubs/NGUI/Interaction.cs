@@ -101,13 +101,6 @@ public class UIGrid : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
     public UILabel label;
-    [SerializeField] protected string mValue = "";
-
-    public string value
-    {
-        get { return mValue; }
-        set { mValue = value; if (label != null) label.text = value; }
-    }
 }
 
 public class UIPopupList : MonoBehaviour
