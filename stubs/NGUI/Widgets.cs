@@ -73,7 +73,7 @@ public class UISprite : UIWidget
 
     public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
     public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
-    public virtual Type type { get { return mType; } set { mType = value; } }
+    public virtual Type type { get { return mType; } }
     public Flip flip { get { return mFlip; } set { mFlip = value; } }
     public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
 }
