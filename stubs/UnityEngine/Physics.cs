@@ -72,7 +72,7 @@ namespace UnityEngine
 		[SerializeField] Vector3 m_Center;
 		[SerializeField] Vector3 m_Size = Vector3.one;
 
-		public Vector3 center { get => m_Center; set => m_Center = value; }
+		public Vector3 center { get => m_Center; }
 		public Vector3 size { get => m_Size; set => m_Size = value; }
 
 		readonly Vector3[] m_Corners = new Vector3[8];

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public Material material
 		{
 			get { if (m_Materials.Length == 0) m_Materials = new Material[1]; return Own(0); }
-			set => sharedMaterial = value;
 		}
 
 		Material Own(int i)
