@@ -17,18 +17,7 @@ public class UIController : MonoBehaviour
     /// </summary>
     public UIRoot Root
     {
-        get
-        {
-            for (Transform tf = transform; tf != null; tf = tf.parent)
-            {
-                UIRoot root = tf.GetComponent<UIRoot>();
-                if (root != null)
-                {
-                    return root;
-                }
-            }
-            return null;
-        }
+        get { return NGUITools.FindInParents<UIRoot>(gameObject); }
     }
 
     public virtual void Open()

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI toolkit's NGUITools helpers (not the real library): activation and adding prefab children.
+// Stand-in for the NGUI toolkit's NGUITools helpers (not the real library): activation, adding prefab children and finding a component above an object.
 using UnityEngine;
 
 public static class NGUITools
@@ -23,6 +23,17 @@ public static class NGUITools
     public static bool GetActive(GameObject go)
     {
         return go != null && go.activeInHierarchy;
+    }
+
+    // The nearest T on go or on an object above it, inactive ones included.
+    public static T FindInParents<T>(GameObject go) where T : Component
+    {
+        for (var t = go.transform; t != null; t = t.parent)
+        {
+            var found = t.GetComponent<T>();
+            if (found != null) return found;
+        }
+        return null;
     }
 
     // Instantiates the prefab (or makes an empty object) under parent with an identity local pose.

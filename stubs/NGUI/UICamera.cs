@@ -54,7 +54,7 @@ public class UICamera : MonoBehaviour
     // compared on the screen.
     public static GameObject Hit(GameObject go)
     {
-        var own = CameraOf(go.transform);
+        var own = CameraOf(go);
         if (own == null) return go;
         Vector3 point = own.WorldToScreenPoint(go.transform.position);
         GameObject best = null;
@@ -72,8 +72,7 @@ public class UICamera : MonoBehaviour
                 Vector3 size = Vector3.Scale(c.size, t.lossyScale) * pixels;
                 if (Mathf.Abs(point.x - center.x) > Mathf.Abs(size.x) / 2f || Mathf.Abs(point.y - center.y) > Mathf.Abs(size.y) / 2f) continue;
                 var widget = c.GetComponent<UIWidget>();
-                UIPanel panel = null;
-                for (var p = t; p != null && panel == null; p = p.parent) panel = p.GetComponent<UIPanel>();
+                var panel = NGUITools.FindInParents<UIPanel>(c.gameObject);
                 float depth = (panel != null ? panel.depth * 10000f : 0f) + (widget != null ? widget.depth : 0f);
                 if (best == null || camera.depth > bestCamera || (camera.depth == bestCamera && depth >= bestDepth))
                 {
@@ -89,18 +88,14 @@ public class UICamera : MonoBehaviour
     // The touch ray passes through widgets that are (nearly) transparent: the collider's own widget, or else the nearest rect above it.
     public static bool Visible(GameObject go)
     {
-        for (var t = go.transform; t != null; t = t.parent)
-        {
-            var rect = t.GetComponent<UIRect>();
-            if (rect != null) return rect.finalAlpha > 0.001f;
-        }
-        return true;
+        var rect = NGUITools.FindInParents<UIRect>(go);
+        return rect == null || rect.finalAlpha > 0.001f;
     }
 
-    static Camera CameraOf(Transform t)
+    static Camera CameraOf(GameObject go)
     {
-        while (t != null && t.GetComponent<UIRoot>() == null) t = t.parent;
-        var ui = t != null ? t.GetComponentInChildren<UICamera>() : null;
+        var root = NGUITools.FindInParents<UIRoot>(go);
+        var ui = root != null ? root.GetComponentInChildren<UICamera>() : null;
         return ui != null ? ui.GetComponent<Camera>() : null;
     }
 

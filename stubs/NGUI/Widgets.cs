@@ -29,12 +29,8 @@ public abstract class UIRect : MonoBehaviour
     {
         get
         {
-            for (var p = transform.parent; p != null; p = p.parent)
-            {
-                var rect = p.GetComponent<UIRect>();
-                if (rect != null) return alpha * rect.finalAlpha;
-            }
-            return alpha;
+            var above = transform.parent != null ? NGUITools.FindInParents<UIRect>(transform.parent.gameObject) : null;
+            return above != null ? alpha * above.finalAlpha : alpha;
         }
     }
 }
