@@ -45,8 +45,6 @@ public class NativeSEPlayer : MonoBehaviour {
 			// Nativeの関数呼び、idを返してもらう
 			var soundId = plugin.CallStatic<string> ("Load", System.IO.Path.Combine (Application.temporaryCachePath, path));
 			loadingPathIDs.Add (path, soundId);
-			// A set, so the later OnLoaded for this id adds nothing.
-			loadedIDs.Add (soundId);
 
 			Debug.Log ("soundID:" + soundId);
 		}

@@ -226,6 +226,9 @@ public class SoundManager : Singleton<SoundManager>
 	public bool FadeBGM (int uniqueNumber, float fadeTime = 1.0f)
 	{
 		string key = GetBGMKey (uniqueNumber);
+		if (key == null) {
+			return false;
+		}
 		return FadeBGM (key, fadeTime);
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Java class SoundEffect.SoundEffectPlayer (the native sound-effect player, not the real plug-in): loads files by id and prints what is played.
+// Stand-in for the Java class SoundEffect.SoundEffectPlayer (the native sound-effect player, not the real plug-in): loads files by id, reports each load's end to the NativeSEPlayer object the next frame (as the plug-in's UnitySendMessage does) and prints what is played.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +24,7 @@ namespace SoundEffect
 			int id = s_Files.Count + 1;
 			s_Files[id] = path;
 			Console.WriteLine("[NativeSE] load " + Path.GetFileName(path));
+			UnityEngine.EngineHost.UnitySendMessage("NativeSEPlayer", "OnLoaded", id.ToString());
 			return id.ToString();
 		}
 

@@ -14,6 +14,8 @@ public class SoundTests
 		using (var host = new HostRun().Start())
 		{
 			host.Do("wait 3");
+			// A number that names no loaded track fades nothing and keeps the last name.
+			Assert.Equal(new[] { "False", "NORMAL" }, Results(host.Do("send SoundManager FadeBGM 12345 1", "send SoundManager GetLastBGMName")));
 			string s = host.Do("send SoundManager FadeBGM HARD 1", "wait 0.5", "send \"BGM00(Clone)\" volume", "send SoundManager GetLastBGMName",
 				"send SoundManager CheckPlay NORMAL", "wait 0.55", "send \"BGM00(Clone)\" volume", "wait 1", "send \"BGM00(Clone)\" volume",
 				"send SoundManager PauseBGM \"\" true", "send SoundManager PauseBGM \"\" false",
@@ -92,6 +94,9 @@ public class SoundTests
 		var run = new HostRun();
 		using (var host = run.Start())
 		{
+			// An effect is played only once the phone has reported its file loaded, a frame after the load.
+			Assert.Contains("Not Prepare to Play", host.Do("wait 0.01", "send SoundPlayer PlayMorphSE"));
+			Assert.Contains("[NativeSE] play morph.wav", host.Do("wait 0.1", "send SoundPlayer PlayMorphSE"));
 			host.Do("wait 3", "tap Button Normal");
 			Assert.Equal(15, Directory.GetFiles(Path.Combine(run.SaveFolder, "cache"), "*.wav").Length);
 			Assert.Equal(15, Regex.Matches(host.All, @"\[NativeSE\] load \w+\.wav").Count);

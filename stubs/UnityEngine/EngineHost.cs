@@ -17,6 +17,7 @@ namespace UnityEngine
 		static readonly List<Component> s_Pending = new List<Component>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<Object> s_DestroyQueue = new List<Object>();
+		static readonly List<(string, string, string)> s_NativeMessages = new List<(string, string, string)>();
 		static int s_LoadDepth;
 		static bool s_Flushing, s_InFrame, s_Removed;
 
@@ -61,6 +62,10 @@ namespace UnityEngine
 			s_InFrame = true;
 			Time.Advance(deltaTime);
 			Input.BeginFrame();
+			var messages = s_NativeMessages.ToArray();
+			s_NativeMessages.Clear();
+			foreach (var (objectName, methodName, message) in messages)
+				s_Objects.Find(go => go.m_ActiveInHierarchy && go.name == objectName)?.SendMessage(methodName, message);
 			RunStarts();
 			foreach (var c in s_UpdateList.ToArray())
 				if (CanUpdate(c)) Send(c, c.Info.Update);
@@ -72,6 +77,9 @@ namespace UnityEngine
 			Input.EndFrame();
 			s_InFrame = false;
 		}
+
+		// What a native plug-in sends with UnitySendMessage: delivered to the active object of that name at the start of the next frame.
+		internal static void UnitySendMessage(string objectName, string methodName, string message) => s_NativeMessages.Add((objectName, methodName, message));
 
 		public static void SetKeyDown(KeyCode key) => Input.s_Pending.Add(key);
 
