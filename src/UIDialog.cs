@@ -76,11 +76,7 @@ public class UIDialog : UIController
     public void ShowOK(string message, OnPressedOK onOK = null)
     {
         Open();
-        // A null callback keeps the earlier one, so a stale action from an earlier ShowOK may run
-        // again.
-        if (onOK != null) {
-            actionOnOK = onOK;
-        }
+        actionOnOK = onOK;
         m_CommonMessage.text = message;
         m_ButtonYes.SetActive(false);
         m_ButtonNo.SetActive(false);
@@ -90,10 +86,7 @@ public class UIDialog : UIController
     public void ShowYesNo(string message, OnPressedYesNo onYesNo = null)
     {
         Open();
-        // Here too, a null callback keeps the earlier yes/no action.
-        if (onYesNo != null) {
-            actionOnYesNo = onYesNo;
-        }
+        actionOnYesNo = onYesNo;
         m_CommonMessage.text = message;
         m_ButtonYes.SetActive(true);
         m_ButtonNo.SetActive(true);
