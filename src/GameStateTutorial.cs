@@ -55,6 +55,7 @@ public class GameStateTutorial : GameStateBase
     public override void OnEnter()
     {
         m_Point = 0;
+        m_SupportLocked = false;
         // A new list is created on every entry, so stages already passed do not carry over into a
         // replay.
         m_FinishedGimmicks = new List<GimmickType>();
