@@ -214,8 +214,8 @@ public class GimmickManager : Singleton<GimmickManager>
         }
         else
         {
-            // With no entry for the level, any enum value is picked by shuffling on a fresh
-            // System.Random seed.
+            // With no entry for the level, any enum value is picked by shuffling with one
+            // System.Random, which the redraws below go on using.
             var rnd = new System.Random();
             gimmickType =
                 (from GimmickType c in Enum.GetValues(typeof (GimmickType))
@@ -227,8 +227,6 @@ public class GimmickManager : Singleton<GimmickManager>
                 // 2回目以降の抽選
                 for (var i = 0; i < MAX_DRAW_GIMMICK_TYPE_COUNT; i++)
                 {
-
-                    rnd = new System.Random();
                     gimmickType =
                        (from GimmickType c in Enum.GetValues(typeof(GimmickType))
                         orderby rnd.Next()
