@@ -128,9 +128,8 @@ public class Player : MonoBehaviour {
 		// default.
 		m_CurrentScale     = m_DefaultScale;
 		UpdateScale();
-		// The angle is stored but not applied to the shape here; it takes effect on the next
-		// UpdateRotate.
 		m_CurrentAngle     = m_DefaultAngle;
+		UpdateRotate();
 		
 		m_CollideParticle.gameObject. SetActive(false);
 		m_LevelUpParticle.gameObject. SetActive(false);

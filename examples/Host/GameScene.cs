@@ -81,6 +81,7 @@ static class GameScene
 		foreach (var shapeType in Shapes)
 		{
 			var shapeObject = Inactive(Obj("Shape " + shapeType, go));
+			shapeObject.transform.rotation = Quaternion.Euler(0, -90, 90);   // what PlayerShapeAbstract.RotateAbsolutely gives at the default angle 0
 			Renderer(shapeObject, "Shape " + shapeType, Color.white);
 			Collider(shapeObject, 1, 1, 1);
 			var shape = Add<PlayerShape>(shapeObject);
