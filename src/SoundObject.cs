@@ -107,10 +107,11 @@ public class SoundObject {
 				return;
 			}
 			
-			if (m_AudioSource.isPlaying == true) {
-				// The state is saved only when audio was actually playing; otherwise a resume
-				// leaves the slot in PAUSE.
+			// Saved once, so pausing again does not overwrite the state to resume into.
+			if (m_State != STATE.PAUSE) {
 				m_PrevState = m_State;
+			}
+			if (m_AudioSource.isPlaying == true) {
 				m_AudioSource.Pause ();
 			}
 			SetState (STATE.PAUSE);
