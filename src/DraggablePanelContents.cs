@@ -13,9 +13,9 @@ public class DraggablePanelContents : MonoBehaviour
 		{
 			m_DraggablePanel.OnPress(pressed);
 		}
-        // This runs even when the guard above fails. The spring is re-enabled on release so the
-        // panel snaps back.
-        if( pressed == false )
+        // This runs even when the component is disabled or inactive. The spring is re-enabled on
+        // release so the panel snaps back.
+        if( pressed == false && m_DraggablePanel != null )
         {
             var springPanel = m_DraggablePanel.GetComponent<SpringPanel>();
             if( springPanel != null ){ springPanel.enabled = true; }
