@@ -22,10 +22,12 @@ public static class StreamingAssetsUtil {
 						Debug.Log("Error unpacking '" + Path.Combine (Application.streamingAssetsPath, asset) + "'");
 						// Stops at the first failure, so the remaining files are not copied.
 						dstPath = string.Empty;
+						www.Dispose ();
 						break;
 					}
 
 					File.WriteAllBytes(dstPath + asset, www.bytes);
+					www.Dispose ();
 				}
 			}
 		}

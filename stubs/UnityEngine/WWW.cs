@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient s_Http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -46,5 +46,8 @@ namespace UnityEngine
 		public string error => m_Done ? m_Error : null;
 		public byte[] bytes => m_Done ? m_Bytes : Array.Empty<byte>();
 		public string text => m_Done ? new UTF8Encoding(false).GetString(m_Bytes).TrimStart('\uFEFF') : "";
+
+		// Lets go of the downloaded bytes.
+		public void Dispose() => m_Bytes = Array.Empty<byte>();
 	}
 }
