@@ -108,8 +108,7 @@ public class GameStateTutorial : GameStateBase
 
         var player = GameRoot.Player;
         player.Move(Owner.GetMoveDistanceForDeltaTime());
-        var bp = GameRoot.BackgroundPlayer;
-        bp.Move(Owner.GetMoveDistanceForDeltaTime());
+        GameRoot.BackgroundPlayer.Move(Owner.GetMoveDistanceForDeltaTime());
 
         if (!m_SupportEnabled)
         {

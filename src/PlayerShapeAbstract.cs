@@ -43,15 +43,13 @@ public abstract class PlayerShapeAbstract : MonoBehaviour {
 	public void ZoomAbsolutely(float rate)
 	{
 		// Uniform: rate 2 gives (2, 2, 2).
-		var localScale = new Vector3(rate, rate, rate);
-        CachedTransform.localScale = localScale;
+		CachedTransform.localScale = new Vector3(rate, rate, rate);
 	}
 
 	// angle：角度
     public void RotateAbsolutely(float angle)
     {
-        var localEulerAngles = new Vector3(angle, -90f, 90f);
 		// Only the X tilt varies; Y and Z stay fixed, and this sets world rotation.
-		CachedTransform.rotation = Quaternion.Euler(localEulerAngles);
+		CachedTransform.rotation = Quaternion.Euler(angle, -90f, 90f);
     }
 }

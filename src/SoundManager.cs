@@ -150,11 +150,9 @@ public class SoundManager : Singleton<SoundManager>
 	string GetBGMKey (int handle) 
 	{
 		// Matches the hash stored at load time; returns null when no loaded BGM has this number.
-		var selected = m_BGMs.Where (entry => entry.Value.UniqueNumber == handle)
-							  .Select (entry => entry.Key)
-							  .FirstOrDefault ();
-
-		return selected;
+		return m_BGMs.Where (entry => entry.Value.UniqueNumber == handle)
+					 .Select (entry => entry.Key)
+					 .FirstOrDefault ();
 	}
 
 	private SoundSetting GetSoundSetting (string key, SOUND_KIND kind)

@@ -115,8 +115,6 @@ public class TitleUI : MonoBehaviour
 
         var DURATION = 1.0f;
 
-        var titleTransform = m_Title.transform;
-
         m_Title.alpha = 0.0f;
         m_Container.alpha = 1.0f;
         m_ControlContainer.alpha = 0.0f;
