@@ -137,18 +137,18 @@ public class Road : MonoBehaviour
                 if (Random.Range(0, 2) == 1)
                 {
                     figure.transform.position = transform.position - Vector3.forward * transform.localScale.z * 10 / 2 +
-                                                new Vector3(-15, 5, -30 * i);
+                                                new Vector3(-15, 5, -ROAD_FIGURE_SET_DISTANCE * i);
                 }
                 else
                 {
                     figure.transform.position = transform.position - Vector3.forward * transform.localScale.z * 10 / 2 +
-                                                new Vector3(-12.5f, 10, -30 * i);
+                                                new Vector3(-12.5f, 10, -ROAD_FIGURE_SET_DISTANCE * i);
                 }
             }
             else
             {
                 figure.transform.position = transform.position - Vector3.forward * transform.localScale.z * 10 / 2 +
-                                            new Vector3(-10, 2.5f, -30 * i);
+                                            new Vector3(-10, 2.5f, -ROAD_FIGURE_SET_DISTANCE * i);
             }
             figure.transform.rotation = Quaternion.Euler(90, 180, 0);
 
@@ -164,18 +164,18 @@ public class Road : MonoBehaviour
                 if (Random.Range(0, 2) == 1)
                 {
                     figure2.transform.position = transform.position - Vector3.forward * transform.localScale.z * 10 / 2 +
-                                                new Vector3(15, 5, -30 * i);
+                                                new Vector3(15, 5, -ROAD_FIGURE_SET_DISTANCE * i);
                 }
                 else
                 {
                     figure2.transform.position = transform.position - Vector3.forward * transform.localScale.z * 10 / 2 +
-                                                new Vector3(12.5f, 10, -30 * i);
+                                                new Vector3(12.5f, 10, -ROAD_FIGURE_SET_DISTANCE * i);
                 }
             }
             else
             {
                 figure2.transform.position = transform.position - Vector3.forward * transform.localScale.z * 10 / 2 +
-                                            new Vector3(10, 2.5f, -30 * i);
+                                            new Vector3(10, 2.5f, -ROAD_FIGURE_SET_DISTANCE * i);
             }
             
             figure2.transform.rotation = Quaternion.Euler(90, 180, 0);

@@ -39,7 +39,7 @@ public class SoundManager : Singleton<SoundManager>
 		MAX_BGM_NUM,
 		/// <summary>
 		/// SE shares the value of MAX_BGM_NUM, so the four BGM layers index 0 to 3 and the effect
-		/// layer is 4; code that asks for MAX_BGM_NUM means SE.
+		/// layer is 4.
 		/// </summary>
 		SE = MAX_BGM_NUM,
 		NUM,
@@ -157,9 +157,8 @@ public class SoundManager : Singleton<SoundManager>
 
 	private SoundSetting GetSoundSetting (string key, SOUND_KIND kind)
 	{
-		// MAX_BGM_NUM equals SE, so this branch looks up effects and every other kind looks up
-		// music.
-		if (kind == SOUND_KIND.MAX_BGM_NUM) {
+		// SE looks up effects and every other kind looks up music.
+		if (kind == SOUND_KIND.SE) {
 			if (!m_SEs.ContainsKey (key)) {
 				return null;
 			}
@@ -343,7 +342,7 @@ public class SoundManager : Singleton<SoundManager>
 			return 0;
 		}
 
-		SoundSetting setting = GetSoundSetting (key, SOUND_KIND.MAX_BGM_NUM);
+		SoundSetting setting = GetSoundSetting (key, SOUND_KIND.SE);
 		if (setting == null) {
 			return 0;
 		}
@@ -359,7 +358,7 @@ public class SoundManager : Singleton<SoundManager>
 		if (newWork.Init (m_SESource) == false) {
 			return 0;
 		}
-		if (newWork.Play (SOUND_KIND.MAX_BGM_NUM, key, setting.Clip, fadeTime, setting.Volume, loop) == false) {
+		if (newWork.Play (SOUND_KIND.SE, key, setting.Clip, fadeTime, setting.Volume, loop) == false) {
 			return 0;
 		}
 
@@ -385,7 +384,7 @@ public class SoundManager : Singleton<SoundManager>
 		if (work == null) {
 			return false;
 		}
-		work.Stop (SOUND_KIND.MAX_BGM_NUM, fade);
+		work.Stop (SOUND_KIND.SE, fade);
 
 		return true;
 	}
@@ -481,7 +480,7 @@ public class SoundManager : Singleton<SoundManager>
 			}
 			
 			if (work.IsSoundName (str)) {
-				work.Stop (SOUND_KIND.MAX_BGM_NUM, fade);
+				work.Stop (SOUND_KIND.SE, fade);
 			}
 		}
 	}

@@ -202,7 +202,7 @@ public class SoundObject {
 		
 		// Non-looping effects go through PlayOneShot and finish when the counted play time reaches
 		// the clip length, not when isPlaying turns false.
-		if (kind == SoundManager.SOUND_KIND.MAX_BGM_NUM && loop == false) {
+		if (kind == SoundManager.SOUND_KIND.SE && loop == false) {
 			m_OneShotFlag = true;
 			m_PlayTime = 0.0f;
 			m_TimeLength = clip.length;
