@@ -15,9 +15,9 @@ public class DraggablePanel : MonoBehaviour
     private float startPosition;
     private float startTime;
     private Vector2 m_PrevTouchPosition     = Vector2.zero;
-    private bool m_ScroolLock = false;
+    private bool m_ScrollLock = false;
 
-    public bool ScroolLock{set{m_ScroolLock = value;} get{return m_ScroolLock;} }
+    public bool ScrollLock{set{m_ScrollLock = value;} get{return m_ScrollLock;} }
 
     [SerializeField]
     private GameObject m_GridPanel;
@@ -65,7 +65,7 @@ public class DraggablePanel : MonoBehaviour
     {
         // Vector2.zero is the "no previous point" marker. A touch that is exactly at screen origin
         // is therefore also skipped once.
-        if ( m_PrevTouchPosition != Vector2.zero && false == m_ScroolLock )
+        if ( m_PrevTouchPosition != Vector2.zero && false == m_ScrollLock )
         {
             Vector2 beforePos   = UICamera.currentCamera.ScreenToWorldPoint( m_PrevTouchPosition );
             Vector2 afterPos    = UICamera.currentCamera.ScreenToWorldPoint( UICamera.lastTouchPosition );

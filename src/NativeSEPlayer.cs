@@ -50,7 +50,7 @@ public class NativeSEPlayer : MonoBehaviour {
 		}
 	}
 
-	public static void Play(string path, float volume = 1.0f, int prioryty = 1, int loop = 0, float rate = 1.0f) {
+	public static void Play(string path, float volume = 1.0f, int priority = 1, int loop = 0, float rate = 1.0f) {
 
 		if (loadingPathIDs.ContainsKey (path)) {
 			// Throws if the native id is not a decimal integer.
@@ -61,7 +61,7 @@ public class NativeSEPlayer : MonoBehaviour {
 			}
 			if (plugin != null) {
 				Debug.Log ("Call Native Play");
-				plugin.CallStatic<string> ("Play", soundId, volume, prioryty, loop, rate);
+				plugin.CallStatic<string> ("Play", soundId, volume, priority, loop, rate);
 			}
 		} else {
 			Debug.LogWarning ("Not Loading yet:" + path);

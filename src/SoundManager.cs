@@ -252,7 +252,7 @@ public class SoundManager : Singleton<SoundManager>
 		// Cross-fades in the first slot already on this layer; when the layer has no sound, it
 		// plays fresh instead.
 		for (int i = 0; i < m_Object.Length; ++i) {
-			if (m_Object[i].IsSounKind (kind)) {
+			if (m_Object[i].IsSoundKind (kind)) {
 				return m_Object[i].Fade2BGM (key, setting.Clip, fadeTime, setting.Volume, kind);
 			}
 		}
@@ -286,7 +286,7 @@ public class SoundManager : Singleton<SoundManager>
 		}
 
 		for( int i = 0 ; i < m_Object.Length ; ++i ) {
-			if( m_Object[i].IsSounKind(kind) && m_Object[i].IsSoundName( key ) ){
+			if( m_Object[i].IsSoundKind(kind) && m_Object[i].IsSoundName( key ) ){
 				return m_Object[i].Stop(kind, fadeTime);
 			}
 		}
@@ -316,7 +316,7 @@ public class SoundManager : Singleton<SoundManager>
 		}
 
 		for( int i = 0 ; i < m_Object.Length ; ++i ) {
-			if( m_Object[i].IsSounKind(kind) && m_Object[i].IsSoundName( key ) ){
+			if( m_Object[i].IsSoundKind(kind) && m_Object[i].IsSoundName( key ) ){
 				m_Object[i].Pause( pause );
 				return true;
 			}

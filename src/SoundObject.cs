@@ -136,7 +136,7 @@ public class SoundObject {
 		}
 	}
 	
-	public bool IsSounKind(SoundManager.SOUND_KIND kind) {
+	public bool IsSoundKind(SoundManager.SOUND_KIND kind) {
 		if (m_SoundKind == kind) {
 			return true;
 		}
@@ -217,7 +217,7 @@ public class SoundObject {
 		if (IsReady () == true) {
 			return false;
 		}
-		if (IsSounKind (kind) == false) {
+		if (IsSoundKind (kind) == false) {
 			return false;
 		}
 		
@@ -288,7 +288,7 @@ public class SoundObject {
 			return true;
 		}
 
-		if (!IsReady () && !IsSounKind (kind)) {
+		if (!IsReady () && !IsSoundKind (kind)) {
 			Release ();
 			this.Init (soundManager.GetAudioSource (kind));
 			this.Play (kind, str, clip, fadeTime, volume, true);

@@ -7,10 +7,10 @@ public class UIGooglePlus : UIController
     [SerializeField] private GameObject m_SignOutButton;
     [SerializeField] private GameObject m_DisconnectButton;
 
-    private bool m_ResultMdoe = false;
+    private bool m_ResultMode = false;
     private bool m_Connected = false;
 
-    public bool ResultMode { set { m_ResultMdoe = value; } }
+    public bool ResultMode { set { m_ResultMode = value; } }
 
     public override void Open()
     {
@@ -55,7 +55,7 @@ public class UIGooglePlus : UIController
             return;
         }
 		Native.SNSTrackPageView("/google");
-        if (m_ResultMdoe) {
+        if (m_ResultMode) {
             // The result or normal message must be built before GooglePlusMessage is read below.
             App.GameControl.SendMessage("OnRequestCreateResultGooglePlusMessage");
         } else {
@@ -89,7 +89,7 @@ public class UIGooglePlus : UIController
         NGUITools.SetActive(m_SignInButton, false);
         NGUITools.SetActive(m_ShareButton, m_Connected);
         // Result mode only offers sharing and never closes itself.
-        if (!m_ResultMdoe) {
+        if (!m_ResultMode) {
             NGUITools.SetActive(m_SignOutButton, m_Connected);
             NGUITools.SetActive(m_DisconnectButton, m_Connected);
             if (!m_Connected) {

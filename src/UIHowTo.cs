@@ -44,8 +44,8 @@ public class UIHowTo : UIController {
 					var Sprite_Obj = panel.transform.FindChild("Sprite");
 					Sprite_Obj.gameObject.SetActive(true);              //スプライト on
 					
-					UISprite m_Sprite_comp = Sprite_Obj.gameObject.GetComponent<UISprite>();
-					if (m_Sprite_comp != null) {
+					UISprite sprite_comp = Sprite_Obj.gameObject.GetComponent<UISprite>();
+					if (sprite_comp != null) {
 						// Japanese uses numbered sprites, e.g. page 3 becomes "help02"; every
 						// other language uses the single "help_en" sprite on every page.
 						string sprite_name = m_SpriteName + i.ToString ("D2");
@@ -53,8 +53,8 @@ public class UIHowTo : UIController {
 						{
 							sprite_name = m_SpriteName + "_en";
 						}
-						UISpriteData sprite_info = m_Sprite_comp.atlas.GetSprite(sprite_name);
-						m_Sprite_comp.spriteName = sprite_name;
+						UISpriteData sprite_info = sprite_comp.atlas.GetSprite(sprite_name);
+						sprite_comp.spriteName = sprite_name;
 					}
 
 				panel.transform.localPosition = Vector3.zero;

@@ -80,15 +80,15 @@ public class UIManager : MonoBehaviour {
 		
 		
 		
-		string diplay_mode = " Portrait";
+		string display_suffix = " Portrait";
 		if (App.GameControl.LandscapeMode)
 		{
-			diplay_mode = " Landscape";
+			display_suffix = " Landscape";
 		}
 		
 		// Both orientation copies of this manager exist in the scene; the one whose name lacks the
 		// current mode switches itself off and does nothing more.
-		if (! this.name.Contains(diplay_mode)) {
+		if (! this.name.Contains(display_suffix)) {
 			NGUITools.SetActive( this.gameObject, false);
 		}
 
@@ -119,7 +119,7 @@ public class UIManager : MonoBehaviour {
 			m_CommonMessageData = LoadMessageData("Message/Common");
 			m_GameMessageData = LoadMessageData("Message/Game");
 			
-			m_FortuneTelling = GetUIController<UIFortuneTelling>("Anchor Center/Panel FortuneTelling" + diplay_mode);
+			m_FortuneTelling = GetUIController<UIFortuneTelling>("Anchor Center/Panel FortuneTelling" + display_suffix);
 			
 			m_RecommendApp	 = GetUIController<UIRecommendApp>("Anchor Center/Panel RecommendApp");
 			m_SNSMenu		 = GetUIController<UISNS>("Anchor Center/Panel SNS");
